@@ -1,0 +1,23 @@
+using UnityEngine;
+
+//-----------------------------------------------------
+// 幸せの感情のフキダシを制御する
+//-----------------------------------------------------
+public class HappinessEmotion : EmotionBase
+{
+    /// <summary>
+    /// Adds nothing beyond the base lifetime handling.
+    /// </summary>
+    protected override void Start()
+    {
+        base.Start();
+    }
+
+    /// <summary>
+    /// Passes through to the base lifetime countdown.
+    /// </summary>
+    protected override void Update()
+    {
+        base.Update();
+    }
+}

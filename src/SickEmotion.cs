@@ -1,0 +1,23 @@
+using UnityEngine;
+
+//-----------------------------------------------------
+// 病気の感情のフキダシを制御する
+//-----------------------------------------------------
+public class SickEmotion : EmotionBase
+{
+    /// <summary>
+    /// Adds nothing beyond the base lifetime handling.
+    /// </summary>
+    protected override void Start()
+    {
+        base.Start();
+    }
+
+    /// <summary>
+    /// Passes through to the base lifetime countdown.
+    /// </summary>
+    protected override void Update()
+    {
+        base.Update();
+    }
+}
