@@ -27,7 +27,7 @@ public class CostumeGetMenu : SwipeCharacterMenuBase
         SetCostumeGetMessage(TextDatabaseSystem.Instance.GetText(GetMainTextId(0)));
 
         // メニューキャンセルボタン消去
-        MessageSender.SendWithTag(Define.GetTagName(Define.TagId.TAG_MAIN_CANVAS), "SetButtonInteractive", new object[] { MenuCommonData.ButtonType.BUTTON_MENU_CANCEL, false });
+        MessageSender.SendWithTag(Define.GetTagName(Define.TagId.TAG_MAIN_CANVAS), "SetButtonInteractive", new object[] { (int)MainButtonsController.MainButtonType.TITLE, false });
     }
 
     // 選択時のダイアログにスクリプトを渡す

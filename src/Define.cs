@@ -325,7 +325,7 @@ public class Define {
   public static CharaId GetMasterCharaId(PlayerStatusManager.Gender gender)
   {
     // Any gender other than MALE selects the female master.
-    return (gender == PlayerStatusManager.Gender.MALE) ? CharaId.CHID_MASTER_M : CharaId.CHID_MASTER_F;
+    return (gender == PlayerStatusManager.Gender.GENDER_MALE) ? CharaId.CHID_MASTER_M : CharaId.CHID_MASTER_F;
   }
 
   public static bool IsMaleCharacter(CharaId id)

@@ -1124,7 +1124,7 @@ public class EventScheduler : MonoBehaviour {
 		if (SingletonMonoBehaviour<GameController>.Instance.CanSing()) {
 			// The same sleep-adjusted absence is used for the sing, satiety, feel and sickness
 			// timers.
-			float diff = Mathf.Max(dateTimeObserber_.DiffLastTime - sleep_time, 0);
+			float diff = Mathf.Max((float)dateTimeObserber_.DiffLastTime - sleep_time, 0);
 			// 次回歌可能になるタイミングを過ぎていたら歌コマンド抑制解除
 			if (diff >= singTimer_) {
 				MessageSender.SendWithTag(Define.GetTagName(Define.TagId.TAG_GAME_CONTROLLER), "SetSingable", false);
@@ -1134,7 +1134,7 @@ public class EventScheduler : MonoBehaviour {
 		}
 
         // 満腹度タイマー
-        float satietyDiff = Mathf.Max(dateTimeObserber_.DiffLastTime - sleep_time, 0);
+        float satietyDiff = Mathf.Max((float)dateTimeObserber_.DiffLastTime - sleep_time, 0);
         // 固定値をまたいでいるか
         if (satietyDiff >= satietyTimer_) {
             // 差分計算
@@ -1151,7 +1151,7 @@ public class EventScheduler : MonoBehaviour {
         }
 
         // イライラタイマー
-        float feelDiff = Mathf.Max(dateTimeObserber_.DiffLastTime - sleep_time, 0);
+        float feelDiff = Mathf.Max((float)dateTimeObserber_.DiffLastTime - sleep_time, 0);
         // 固定値をまたいでいるか
         if (feelDiff >= feelTimer_) {
             // 差分計算
@@ -1185,7 +1185,7 @@ public class EventScheduler : MonoBehaviour {
 
         // 病気状態のチェック
         if(SingletonMonoBehaviour<PlayerStatusManager>.Instance.IsSick()) {
-            float diff = Mathf.Max(dateTimeObserber_.DiffLastTime - sleep_time, 0);
+            float diff = Mathf.Max((float)dateTimeObserber_.DiffLastTime - sleep_time, 0);
 
 			// 固定値をまたいでるかチェック
 			if (diff >= sickLimit_.timer_) {
@@ -1258,7 +1258,7 @@ public class EventScheduler : MonoBehaviour {
         }
         
         if(!isNightSleeping) {
-            float diffTime = dateTimeObserber_.DiffLastTime;
+            float diffTime = (float)dateTimeObserber_.DiffLastTime;
 
             // フェーズ状態を尺取り虫で進める
             while (diffTime > 0f) {
@@ -1387,7 +1387,7 @@ public class EventScheduler : MonoBehaviour {
         // Several due events still give only one true.
         bool ret = false;
 
-        float diffTime = dateTimeObserber_.DiffLastTime;
+        float diffTime = (float)dateTimeObserber_.DiffLastTime;
 
         // 条件確定するまでループ
         while(list.Count > 0) {

@@ -99,7 +99,7 @@ public class GameController : SingletonMonoBehaviour<GameController>
         // 下はタイトル画面のみ
         if (Application.platform == RuntimePlatform.Android && Input.GetKeyDown (KeyCode.Escape) && Define.IsActiveScene (Define.SceneId.SCENE_TITLE)) {
             // ノーマルのメニューの時のみ
-            if (SingletonMonoBehaviour<MenuController>.Instance.GetCurrentMenuType () == MenuController.MenuType.MENU_NORMAL && !isDialogLoading_ && !DialogCommonData.ExistsDialogObject (Define.GetSceneName (Define.SceneId.SCENE_TITLE))) {
+            if (SingletonMonoBehaviour<MenuController>.Instance.GetCurrentMenuType () == MenuCommonData.MenuType.MENU_NONE && !isDialogLoading_ && !DialogCommonData.ExistsDialogObject (Define.GetSceneName (Define.SceneId.SCENE_TITLE))) {
                 // Only on Android's back key on the title screen, with the normal menu showing and
                 // no dialog loaded or already open.
                 StartCoroutine (OpenGameQuitDialog ());
@@ -325,7 +325,7 @@ public class GameController : SingletonMonoBehaviour<GameController>
         SetGameState(state);
 
         // ゲームオーバー時はボタンの状態を切り替えるメッセージを投げる
-        if (Define.IsActiveScene (Define.SceneId.SCENE_MAIN) && SingletonMonoBehaviour<MenuController>.Instance.GetCurrentMenuType () == MenuController.MenuType.MENU_NORMAL) {
+        if (Define.IsActiveScene (Define.SceneId.SCENE_MAIN) && SingletonMonoBehaviour<MenuController>.Instance.GetCurrentMenuType () == MenuCommonData.MenuType.MENU_NONE) {
             // Button switching is only sent on the main scene while the normal menu is open.
             MessageSender.SendWithTag (Define.GetTagName (Define.TagId.TAG_MAIN_CANVAS), "SetButtonsGameOverState");
         }

@@ -43,7 +43,7 @@ public class GameOverMenu : GameEndMenuBase
         {
             // 基本的には有り得ない
             Debug.LogWarning("[" + GetType().ToString() + "] Error: invalid game over state " + gameState);
-            gameState = (GameController.GameState)(Random.Range((int)GameController.GameState.GAME_STATE_GAMEOVER_BY_SATIETY, (int)GameController.GameState.GAME_STATE_GAMEOVER_MAX));
+            gameState = (GameController.GameState)(Random.Range((int)GameController.GameState.GAME_STATE_GAMEOVER_BY_SATIETY, (int)GameController.GameState.GAME_STATE_GAMEOVER_BY_SICK + 1));
         }
         // Outside debug builds the lookup needs one of the three listed states.
         return TEXT_START_INDEX_LIST[gameState];

@@ -16,7 +16,7 @@ public abstract class OpenDialogButtonBase : ButtonBase
 	public void OpenDialog()
 	{
 		// SetDialogType must have been called first. While the type is NONE, nothing opens.
-		if (dialogType_ == DialogCommonData.DialogType.NONE)
+		if (dialogType_ == DialogCommonData.DialogType.DIALOG_NONE)
 		{
 			Debug.LogWarning("[" + GetType() + "] Warning: at OpenDialog(), dialogType_ is " + dialogType_);
 			return;

@@ -1088,7 +1088,7 @@ public class PlayerController : SingletonMonoBehaviour<PlayerController>
 		PlayerController.PlayerAnimationType anime = isJoyAnime ? PlayerController.PlayerAnimationType.ANIM_WAVE_HAND_JOY : PlayerController.PlayerAnimationType.ANIM_WAVE_HAND;
 		PlayAnimation( anime );
 
-		SeController.SeType mse = isJoyAnime ? SeController.SeType.SE_BABY_VOICE_JOY2 : SeController.SeType.SE_BABY_VOICE_PATTING;
+		SeController.SeType mse = isJoyAnime ? SeController.SeType.SE_BABY_VOICE_JOY : SeController.SeType.SE_TOUCH_CHARACTER;
 		MessageSender.SendWithTag(Define.GetTagName(Define.TagId.TAG_SE_CONTROLLER), "PlayMasterVoiceSe", mse );
 	}
 
@@ -1198,7 +1198,7 @@ public class PlayerController : SingletonMonoBehaviour<PlayerController>
 			// showing. Otherwise the character just idles. Outside the main scene no animation is
 			// triggered.
 			if (!DialogCommonData.IsDialogActive(Define.GetSceneName(Define.SceneId.SCENE_MAIN)) &&
-				SingletonMonoBehaviour<MenuController>.Instance.GetCurrentMenuType() == MenuController.MenuType.MENU_NONE)
+				SingletonMonoBehaviour<MenuController>.Instance.GetCurrentMenuType() == MenuCommonData.MenuType.MENU_NONE)
 			{
 				MessageSender.SendWithTag(Define.GetTagName(Define.TagId.TAG_SE_CONTROLLER), "PlayMasterVoiceSe",
 					SeController.SeType.SE_BABY_VOICE_JOY);

@@ -21,7 +21,7 @@ public class SpecialFood : FoodBase
     {
         // 料理が成功していたらハピる行動をとる
         // 料理が失敗していたら怒る行動をとる
-        PlayerController.PlayerActionType act = isSuccess_ ? PlayerController.PlayerActionType.ACT_HAPPINESS : PlayerController.PlayerActionType.ACT_ANGRY;
+        PlayerController.PlayerActionType act = isSuccess_ ? PlayerController.PlayerActionType.ACT_HAPPINESS : PlayerController.PlayerActionType.ACT_COMPLAIN_1SHOT;
         // The reaction depends on isSuccess_, which stays true unless changed.
         MessageSender.SendWithTag<PlayerController.PlayerActionType>("Player", "PlayAction", act);
     }
