@@ -46,8 +46,29 @@ namespace Host
 		/// <summary>Taps the active object at the path (its root's name first), as a finger would.</summary>
 		public bool Tap(string path)
 		{
-			GameObject target = GameObject.Find(path);
+			GameObject target = Find(path);
 			return target != null && EventSystem.Tap(target);
+		}
+
+		/// <summary>The active object at the path; "Name[1]" is the second child of that name.</summary>
+		public static GameObject Find(string path)
+		{
+			IEnumerable<Transform> level = Engine.LoadedRoots().Select(g => g.transform);
+			Transform found = null;
+			foreach (string part in path.Split('/'))
+			{
+				string name = part;
+				int index = 0, open = part.LastIndexOf('[');
+				if (open > 0 && part.EndsWith("]"))
+				{
+					name = part.Substring(0, open);
+					index = int.Parse(part.Substring(open + 1, part.Length - open - 2));
+				}
+				found = level.Where(t => t.name == name && t.gameObject.activeSelf).Skip(index).FirstOrDefault();
+				if (found == null) return null;
+				level = found.Cast<Transform>();
+			}
+			return found.gameObject.activeInHierarchy ? found.gameObject : null;
 		}
 
 		/// <summary>Presses a key for one frame; "A+B" holds A while B is pressed.</summary>
@@ -84,6 +105,7 @@ namespace Host
 				else if (c is Button button) parts.Add(button.interactable ? "button" : "button (off)");
 				else if (c is Toggle toggle) parts.Add(toggle.isOn ? "toggle on" : "toggle off");
 				else if (c is SpriteRenderer sprite && sprite.enabled) parts.Add("sprite " + (sprite.sprite != null ? sprite.sprite.name : "none"));
+				else if (c is Animator animator && animator.isActiveAndEnabled) parts.Add("state " + animator.CurrentStateName);
 			}
 			if (parts.Count > 0) text.AppendLine(path + ": " + string.Join(", ", parts));
 			foreach (Transform child in t) Print(child, path + "/" + child.name, text);

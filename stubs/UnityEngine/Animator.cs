@@ -166,6 +166,8 @@ namespace UnityEngine
 		public void ResetTrigger(string name) { if (Known(name, true)) triggers_.Remove(name); }
 		public void SetBool(string name, bool value) { if (Known(name, false)) bools_[name] = value; }
 		public bool GetBool(string name) { return bools_.TryGetValue(name, out bool v) && v; }
+		/// <summary>Stand-in only: the current state of layer 0 (the host prints it).</summary>
+		public string CurrentStateName { get { Sync(); return runs_ == null ? null : runs_[0].state.name; } }
 
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
 		{
