@@ -38,7 +38,7 @@ public class GameOverMenu : GameEndMenuBase
         var gameState = GameController.Instance.GetGameState();
 
         // Only debug builds replace an unknown state with a random one. Random.Range with ints
-        // excludes the max, so GAME_STATE_GAMEOVER_MAX itself is never picked.
+        // excludes the max, so the bound is one past GAME_STATE_GAMEOVER_BY_SICK.
         if (Debug.isDebugBuild && !TEXT_START_INDEX_LIST.ContainsKey(gameState))
         {
             // 基本的には有り得ない

@@ -43,7 +43,46 @@ public sealed class Game : IDisposable
 	public string Screen() { return Session.Screen(); }
 	public void Tap(string path) { Assert.True(Session.Tap(path), "cannot tap " + path + "\n" + Screen()); }
 	public bool Shows(string text) { return Screen().Contains(text); }
+
+	/// <summary>Runs frames until the screen shows the text; a web request takes real time.</summary>
+	public void WaitFor(string text) { WaitFor(() => Shows(text), text + " is not shown"); }
+
+	public void WaitFor(Func<bool> condition, string failure)
+	{
+		var clock = System.Diagnostics.Stopwatch.StartNew();
+		while (!condition() && clock.Elapsed.TotalSeconds < 30)
+		{
+			Wait(0.1f);
+			System.Threading.Thread.Sleep(10);
+		}
+		Assert.True(condition(), failure + ":\n" + Screen());
+	}
 	public IEnumerable<string> Errors { get { return Log.Where(l => l.StartsWith("Error") || l.StartsWith("Exception")); } }
+
+	public const string Dialog = "DialogCanvas/ScreenDialog/AreaObject/AreaDialog/MessageDialog(Clone)/AreaVertical/";
+	public const string Menu = "MenuCanvas/ScreenMenu/AreaObject/";
+
+	/// <summary>First launch: the user policy shows by itself; tick it and agree.</summary>
+	public void AgreePolicy()
+	{
+		Wait(3);
+		Tap(Menu + "AreaMid/AreaScrollVertical_0-5/AreaBottom/AreaHorizontal");
+		Wait(1);
+		Tap(Menu + "AreaButton/AreaHorizontal/BtnCommon_1_0-5[1]");
+		Wait(2);
+	}
+
+	/// <summary>From the first launch to the main screen with a new baby (a boy or a girl).</summary>
+	public void NewGame(bool girl = false)
+	{
+		AgreePolicy();
+		Tap("MainCanvas/ScreenMain/TouchScreen");
+		Wait(2);
+		Tap(Menu + "AreaMid/AreaCharaSelectVertical_0-2/AreaSwipe/ScrollView/Viewport/Content/CharaPage(Clone)/AreaGrid/CharaButton(Clone)[" + (girl ? 1 : 0) + "]");
+		Wait(1);
+		Tap(Dialog + "AreaButton/AreaHorizontal/BtnCommon_1");
+		Wait(5);
+	}
 
 	/// <summary>Quits and starts again on the same data folder, as a second run of the program.</summary>
 	public void Restart()

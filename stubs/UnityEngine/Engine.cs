@@ -38,6 +38,11 @@ namespace UnityEngine
 		/// <summary>Forgets every object and timer: a fresh engine (tests start each run with it).</summary>
 		public static void Reset()
 		{
+			foreach (GameObject go in objects_)
+			{
+				go.destroyed_ = true;
+				foreach (Component c in go.components_) c.destroyed_ = true;
+			}
 			objects_.Clear(); behaviours_.Clear(); live_.Clear(); started_.Clear(); toStart_.Clear();
 			pendingActivation_.Clear(); destroyQueue_.Clear(); coroutines_.Clear(); timers_.Clear(); pumps_.Clear();
 			hold_ = 0; QuitRequested = false;
