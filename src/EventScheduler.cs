@@ -1168,7 +1168,7 @@ public class EventScheduler : MonoBehaviour {
           
         // ゲームオーバーリミット
         if(SingletonMonoBehaviour<PlayerStatusManager>.Instance.IsEmptySatiety() && satietyDiff >= 0) {
-            if (!SingletonMonoBehaviour<GameController>.Instance.IsGameOver() || !SingletonMonoBehaviour<GameController>.Instance.IsGameClear()) {
+            if (!SingletonMonoBehaviour<GameController>.Instance.IsGameOver() && !SingletonMonoBehaviour<GameController>.Instance.IsGameClear()) {
                 // ゲームオーバーリミット
                 CalcLimitFromLastPlay(ref satietyLimit_.timer_, satietyDiff, GameController.GameState.GAME_STATE_GAMEOVER_BY_SATIETY);
                 // Returning here skips the feel limit and the sickness check for this resume.
@@ -1176,7 +1176,7 @@ public class EventScheduler : MonoBehaviour {
             }
         }
         if (SingletonMonoBehaviour<PlayerStatusManager>.Instance.IsEmptyFeel() && feelDiff >= 0) {
-            if(!SingletonMonoBehaviour<GameController>.Instance.IsGameOver() || !SingletonMonoBehaviour<GameController>.Instance.IsGameClear()) {          
+            if(!SingletonMonoBehaviour<GameController>.Instance.IsGameOver() && !SingletonMonoBehaviour<GameController>.Instance.IsGameClear()) {          
                 // ゲームオーバーリミット
                 CalcLimitFromLastPlay(ref feelLimit_.timer_, feelDiff, GameController.GameState.GAME_STATE_GAMEOVER_BY_FEEL);
                 return;

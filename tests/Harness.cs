@@ -84,10 +84,12 @@ public sealed class Game : IDisposable
 		Wait(5);
 	}
 
-	/// <summary>Quits and starts again on the same data folder, as a second run of the program.</summary>
-	public void Restart()
+	/// <summary>Quits and starts again on the same data folder, as a second run of the program;
+	/// what is given runs in between (a test's change to the saved data).</summary>
+	public void Restart(Action whileStopped = null)
 	{
 		UnityEngine.Engine.Quit();
+		whileStopped?.Invoke();
 		Session = new Session(Folder, Debug.isDebugBuild);
 	}
 
