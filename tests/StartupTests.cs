@@ -1,6 +1,8 @@
-// The start-up gate and the data the title screen reads.
+// The start: the start-up gate, the user policy, the title, the gender choice, the way back to
+// the title and a second run.
 using System;
 using System.Linq;
+using UnityEngine;
 using Xunit;
 
 public class StartupTests
@@ -18,10 +20,98 @@ public class StartupTests
 			game.WaitFor("Could not connect to the server");
 		}
 	}
+
+	[Fact]
+	public void ACachedTimeNotYetComeGivesTheDateErrorWithoutTheNetwork()
+	{
+		using (var game = new Game(playable: false))
+		{
+			game.WriteCache(DateTime.Now.AddDays(2), false);
+			game.Restart();
+			game.Wait(3);
+			Assert.True(game.Shows(TextDatabaseSystem.Instance.GetText("SYS_MENU_0_dialog_date_error").Replace("\n", "\\n")), game.Screen());
+			Assert.DoesNotContain(game.Log, l => l.Contains("Cannot connect"));
+		}
+	}
+}
+
+public class UserPolicyTests
+{
+	const string Policy = Game.Menu + "AreaMid/AreaScrollVertical_0-5/";
+
+	[Fact]
+	public void TheFirstLaunchShowsThePolicyWithItsLinkAndAgreeingSavesIt()
+	{
+		using (var game = new Game())
+		{
+			game.Wait(3);
+			var text = (RegexHypertext)Host.Session.Find(Policy + "ScrollView/Viewport/Content").GetComponent<RegexHypertext>();
+			Assert.Contains(text.GetClickableTexts(), url => url.StartsWith("http://"));
+			game.Tap(Game.Menu + "AreaButton/AreaHorizontal/BtnCommon_1_0-5[1]");
+			Assert.Equal(0, SaveData.GetInt("IsAgreedUserPolicy", 0));
+			game.Tap(Policy + "AreaBottom/AreaHorizontal");
+			game.Wait(1);
+			game.Tap(Game.Menu + "AreaButton/AreaHorizontal/BtnCommon_1_0-5[1]");
+			game.Wait(2);
+			Assert.Equal(1, SaveData.GetInt("IsAgreedUserPolicy", 0));
+			Assert.Equal(MenuCommonData.MenuType.MENU_NONE, MenuController.Instance.GetCurrentMenuType());
+		}
+	}
+
+	[Fact]
+	public void DisagreeingClosesThePolicyUnsavedAndTheNextTouchShowsItAgain()
+	{
+		using (var game = new Game())
+		{
+			game.Wait(3);
+			game.Tap(Game.Menu + "AreaButton/AreaHorizontal/BtnCommon_1_0-5");
+			game.Wait(2);
+			Assert.Equal(MenuCommonData.MenuType.MENU_NONE, MenuController.Instance.GetCurrentMenuType());
+			Assert.Equal(0, SaveData.GetInt("IsAgreedUserPolicy", 0));
+			game.Tap("MainCanvas/ScreenMain/TouchScreen");
+			game.Wait(2);
+			Assert.Equal(MenuCommonData.MenuType.MENU_USER_POLICY, MenuController.Instance.GetCurrentMenuType());
+		}
+	}
 }
 
 public class NewGameTests
 {
+	const string Chara = Game.Menu + "AreaMid/AreaCharaSelectVertical_0-2/AreaSwipe/ScrollView/Viewport/Content/CharaPage(Clone)/AreaGrid/CharaButton(Clone)";
+
+	[Fact]
+	public void TheTitlePlaysItsMusicShowsItsTextsAndATouchOpensTheGenderChoice()
+	{
+		using (var game = new Game())
+		{
+			game.AgreePolicy();
+			Assert.Contains("FixlTitleBgm", GameObject.FindWithTag("BgmController").GetComponent<AudioSource>().Played);
+			Assert.True(game.Shows("MainCanvas/ScreenMain/Copyright: \"" + TextDatabaseSystem.Instance.GetText("SYS_MENU_0-1_copyright")), game.Screen());
+			Assert.True(game.Shows("TouchScreen/LabelTouch: \"" + TextDatabaseSystem.Instance.GetText("SYS_MENU_0-1_touch_screen")), game.Screen());
+			game.Tap("MainCanvas/ScreenMain/TouchScreen");
+			game.Wait(2);
+			Assert.Equal(MenuCommonData.MenuType.MENU_MASTER_SELECT, MenuController.Instance.GetCurrentMenuType());
+		}
+	}
+
+	[Fact]
+	public void SayingNoToTheGenderDialogKeepsTheChoiceOpenAndStartsNothing()
+	{
+		using (var game = new Game())
+		{
+			game.AgreePolicy();
+			game.Tap("MainCanvas/ScreenMain/TouchScreen");
+			game.Wait(2);
+			game.Tap(Chara + "[0]");
+			game.Wait(1);
+			game.Tap(Game.Dialog + "AreaButton/AreaHorizontal/BtnCommon_2");
+			game.Wait(2);
+			Assert.False(game.Shows("MessageDialog"), game.Screen());
+			Assert.Equal(MenuCommonData.MenuType.MENU_MASTER_SELECT, MenuController.Instance.GetCurrentMenuType());
+			Assert.True(SaveData.GetClass("CurrentPhase", new EventScheduler.PhaseEventInfo()).isNew_);
+		}
+	}
+
 	[Fact]
 	public void ChoosingAGirlStartsTheMainScreenWithHerBackgroundAndSavesTheGender()
 	{
@@ -30,6 +120,29 @@ public class NewGameTests
 			game.NewGame(girl: true);
 			Assert.True(game.Shows("PlayerBGCanvas/CharacterBackground: sprite bg_02"), game.Screen());
 			Assert.False(GameController.Instance.IsMale());
+			Assert.Contains(game.Log, l => l.Contains("change scene SCENE_TITLE -> SCENE_MAIN"));
+			Assert.False(SaveData.GetClass("CurrentPhase", new EventScheduler.PhaseEventInfo()).isNew_);
+			Assert.Equal(Define.CharaId.CHID_MASTER_F, SaveData.GetClass("PlayerStatus", new PlayerStatusManager.PlayerStatus()).charaId_);
+			Assert.Equal(6, SaveData.GetList("StartGameTime", new System.Collections.Generic.List<int>()).Count);
+			Assert.Empty(game.Errors);
+		}
+	}
+
+	[Fact]
+	public void TheTitleButtonLeadsBackAndASecondRunResumesTheGameInProgress()
+	{
+		using (var game = new Game())
+		{
+			game.NewGame(girl: true);
+			game.Tap("MainCanvas/ScreenMain/AreaObject/AreaTop/BtnTitle");
+			game.Wait(5);
+			Assert.Contains(game.Log, l => l.Contains("change scene SCENE_MAIN -> SCENE_TITLE"));
+			game.Restart();
+			game.Wait(3);
+			Assert.False(GameController.Instance.IsMale());
+			game.Tap("MainCanvas/ScreenMain/TouchScreen");
+			game.Wait(5);
+			Assert.True(game.Shows("PlayerBGCanvas/CharacterBackground: sprite bg_02"), game.Screen());
 			Assert.Empty(game.Errors);
 		}
 	}

@@ -235,6 +235,7 @@ namespace UnityEngine
 		public static void Quit()
 		{
 			Broadcast("OnApplicationQuit", null, false);
+			PlayerPrefs.Save();
 			QuitRequested = true;
 		}
 
