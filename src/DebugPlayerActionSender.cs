@@ -36,7 +36,7 @@ public class DebugPlayerActionSender : MonoBehaviour {
     public void PlayeEmotion(string emote)
     {
         PlayerController.EmoteIconType t = (PlayerController.EmoteIconType)System.Enum.Parse(typeof(PlayerController.EmoteIconType), emote);
-        MessageSender.SendWithTag<PlayerController.EmoteIconType>("Player", "PlayEmotion", t);
+        SingletonMonoBehaviour<PlayerController>.Instance.PlayEmotion(t);
     }
 
     /// <summary>
@@ -129,8 +129,8 @@ public class DebugPlayerActionSender : MonoBehaviour {
     public void AddStatus(string status)
     {
         PlayerStatusManager.PlayerStatusType t = (PlayerStatusManager.PlayerStatusType)System.Enum.Parse(typeof(PlayerStatusManager.PlayerStatusType), status);
-        // Both branches give 1, so every status type currently moves by the same step.
-        float d = ((t == PlayerStatusManager.PlayerStatusType.TYPE_FEEL || t == PlayerStatusManager.PlayerStatusType.TYPE_SATIETY) ? 1.0f : 1.0f);
+        // Satiety and feel are read as int by AddPlayerStatus, the other types as float.
+        object d = ((t == PlayerStatusManager.PlayerStatusType.TYPE_FEEL || t == PlayerStatusManager.PlayerStatusType.TYPE_SATIETY) ? (object)1 : 1.0f);
         MessageSender.SendWithTag("Player", "AddPlayerStatus", t, d);
     }
 
@@ -141,8 +141,8 @@ public class DebugPlayerActionSender : MonoBehaviour {
     public void SubStatus(string status)
     {
         PlayerStatusManager.PlayerStatusType t = (PlayerStatusManager.PlayerStatusType)System.Enum.Parse(typeof(PlayerStatusManager.PlayerStatusType), status);
-        // The step is -1 for every type, mirroring AddStatus.
-        float d = ((t == PlayerStatusManager.PlayerStatusType.TYPE_FEEL || t == PlayerStatusManager.PlayerStatusType.TYPE_SATIETY) ? -1.0f : -1.0f);
+        // The step is -1 for every type, int or float as in AddStatus.
+        object d = ((t == PlayerStatusManager.PlayerStatusType.TYPE_FEEL || t == PlayerStatusManager.PlayerStatusType.TYPE_SATIETY) ? (object)-1 : -1.0f);
         MessageSender.SendWithTag("Player", "AddPlayerStatus", t, d);
     }
     #endregion

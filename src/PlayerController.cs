@@ -442,7 +442,7 @@ public class PlayerController : SingletonMonoBehaviour<PlayerController>
 	/// <summary>
 	/// プレイヤー用表情エモートの再生
 	/// </summary>
-	private void PlayEmotion(EmoteIconType type, float lifeTime = -1.0f)
+	public void PlayEmotion(EmoteIconType type, float lifeTime = -1.0f)
 	{
 		if( type < 0 || type >= EmoteIconType.EMOTE_TYPE_MAX )
 		{
