@@ -1,13 +1,15 @@
 // Stand-in for RegexHypertext, a third-party Unity asset: a UI Text whose parts that match a
 // regular expression are coloured and clickable. A plain stand-in written from its caller here
-// (ScrollAreaController.cs). Nothing is drawn, so a click on a match is made by calling ClickMatch.
+// (ScrollAreaController.cs). Nothing is drawn, so a click on a match is made by calling ClickMatch;
+// a tap on the text (the event system's click) clicks its first match.
 using System;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
-public class RegexHypertext : Text
+public class RegexHypertext : Text, IPointerClickHandler
 {
     private class ClickableEntry
     {
@@ -62,5 +64,16 @@ public class RegexHypertext : Text
             }
         }
         throw new ArgumentOutOfRangeException(nameof(index), "no clickable text #" + index);
+    }
+
+    /// <summary>
+    /// A tap on the text: with no laid-out glyphs to hit, it clicks the first clickable part, if any.
+    /// </summary>
+    public void OnPointerClick(PointerEventData eventData)
+    {
+        if (GetClickableTexts().Count > 0)
+        {
+            ClickMatch(0);
+        }
     }
 }
