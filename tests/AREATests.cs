@@ -291,6 +291,26 @@ public class BusyTapTests
 	}
 
 	[Fact]
+	public void ATapOutsideAnOpenDialogClosesItAndATapOnItsWindowDoesNot()
+	{
+		using (var game = new Game())
+		{
+			game.NewGame();
+			game.Tap("MainCanvas/ScreenMain/AreaObject/AreaBottom/BtnMeal");
+			game.Wait(1);
+			Assert.True(game.Shows("ChoiceDialog(Clone)/AreaVertical/BtnCommon_1/Label: \"Milk\""), game.Screen());
+			game.Tap("DialogCanvas/ScreenDialog/AreaObject/BgDialog");
+			game.Wait(1);
+			Assert.True(game.Shows("ChoiceDialog(Clone)"), game.Screen());
+			game.Tap("MainCanvas/ScreenMain/AreaObject/AreaTop/StatusUI/ItemHunger/Label");
+			game.Wait(1);
+			Assert.False(game.Shows("ChoiceDialog(Clone)"), game.Screen());
+			Assert.Null(Session.Find("DialogCanvas/ScreenDialog/AreaObject/AreaDialog/ChoiceDialog(Clone)"));
+			Assert.Empty(game.Errors);
+		}
+	}
+
+	[Fact]
 	public void NoButtonActsWhileAMenuOrADialogAnimates()
 	{
 		using (var game = new Game())
