@@ -4,20 +4,10 @@
 // the scripts' own override (a debug build's); time away comes from the saved last time.
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using Assets.SimpleAndroidNotifications;
 using UnityEngine;
 using Xunit;
-
-/// <summary>A test of a debug build, which needs the DebugMenu scene's prefab (issue 8): skipped until it exists.</summary>
-sealed class DebugBuildFactAttribute : FactAttribute
-{
-	public DebugBuildFactAttribute()
-	{
-		if (!File.Exists(Path.Combine(AppContext.BaseDirectory, "Resources", "DebugMenu.prefab"))) Skip = "no DebugMenu prefab yet";
-	}
-}
 
 public class GrowthTests
 {
@@ -183,27 +173,28 @@ public class GrowthTests
 		}
 	}
 
-	/// <summary>The scripts' own day-state override (a debug build's): the time of day is pinned.</summary>
-	static void Pin(EventScheduler.DaysState day)
+	/// <summary>Pins the time of day with the scripts' own override: the debug build's action panel.</summary>
+	static void Pin(Game game, EventScheduler.DaysState day)
 	{
-		MessageSender.SendWithTag("GameController", "DebugOverWriteDayState", day);
+		if (Host.Session.Find("DebugMenu/ActionPanel") == null) game.Session.Key("F2");
+		game.Tap("DebugMenu/ActionPanel/OverWriteDayState_" + day);
 	}
 
 	static EventScheduler Scheduler() { return GameController.Instance.GetComponent<EventScheduler>(); }
 
-	[DebugBuildFact]
+	[Fact]
 	public void EveningMakesTheBabySleepyNightPutsItToSleepUnderATintAndMorningWakesIt()
 	{
 		using (var game = new Game(debug: true))
 		{
 			game.NewGame();
 			var background = Host.Session.Find("PlayerBGCanvas/CharacterBackground").GetComponent<SpriteRenderer>();
-			Pin(EventScheduler.DaysState.STATE_SLEEPABLE);
+			Pin(game, EventScheduler.DaysState.STATE_SLEEPABLE);
 			game.Wait(1);
 			Assert.True(Status().isSleepy_);
 			Assert.Contains("Player/CallingEmotion(Clone)", game.Screen());
 
-			Pin(EventScheduler.DaysState.STATE_NIGHT);
+			Pin(game, EventScheduler.DaysState.STATE_NIGHT);
 			game.Wait(1);
 			int satiety = Status().satiety_;
 			Assert.True(Status().isSleeping_);
@@ -214,7 +205,7 @@ public class GrowthTests
 			Assert.Equal(satiety, Status().satiety_);
 			Assert.Equal(EventScheduler.PhaseEventInfo.PhaseState.PHASE_NAP_TIME, Scheduler().GetCurrentPhaseState());
 
-			Pin(EventScheduler.DaysState.STATE_DAYTIME);
+			Pin(game, EventScheduler.DaysState.STATE_DAYTIME);
 			game.Wait(1);
 			Assert.False(Status().isSleeping_);
 			Assert.False(Scheduler().IsNightSleeping());
@@ -225,14 +216,14 @@ public class GrowthTests
 		}
 	}
 
-	[DebugBuildFact]
+	[Fact]
 	public void AStrongBabyWakingFromItsNapWinsACostumeThatIsWornSavedUnlockedAndTheNextPhaseStarts()
 	{
 		using (var game = new Game(debug: true))
 		{
 			game.NewGame();
 			game.Restart(() => Edit(s => s.strength_ = 4));
-			Pin(EventScheduler.DaysState.STATE_DAYTIME);
+			Pin(game, EventScheduler.DaysState.STATE_DAYTIME);
 			ToMain(game);
 			game.Wait(75);
 			Assert.Equal(EventScheduler.PhaseEventInfo.PhaseState.PHASE_ACTIVE_TIME, Scheduler().GetCurrentPhaseState());
@@ -271,7 +262,7 @@ public class GrowthTests
 		}
 	}
 
-	[DebugBuildFact]
+	[Fact]
 	public void TheLastPhaseEndsInTheClearStateAndTheBabysJoyOpensTheClearMenuThatStartsANewGame()
 	{
 		using (var game = new Game(debug: true))
@@ -284,7 +275,7 @@ public class GrowthTests
 				SaveData.SetClass("CurrentPhase", new EventScheduler.PhaseEventInfo { isNew_ = false, id_ = 2, state_ = EventScheduler.PhaseEventInfo.PhaseState.PHASE_NAP_TIME, napTime_ = 15 });
 				PlayerPrefs.Save();
 			});
-			Pin(EventScheduler.DaysState.STATE_DAYTIME);
+			Pin(game, EventScheduler.DaysState.STATE_DAYTIME);
 			ToMain(game);
 			game.Wait(15);
 			Assert.True(GameController.Instance.IsGameClear());
