@@ -202,6 +202,7 @@ public class DebugTests
 	{
 		using (var game = Start())
 		{
+			game.PinDay(EventScheduler.DaysState.STATE_DAYTIME);
 			for (int i = 0; i < 2; i++)
 			{
 				game.Session.Key("LeftShift+UpArrow");

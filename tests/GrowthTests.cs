@@ -173,13 +173,6 @@ public class GrowthTests
 		}
 	}
 
-	/// <summary>Pins the time of day with the scripts' own override: the debug build's action panel.</summary>
-	static void Pin(Game game, EventScheduler.DaysState day)
-	{
-		if (Host.Session.Find("DebugMenu/ActionPanel") == null) game.Session.Key("F2");
-		game.Tap("DebugMenu/ActionPanel/OverWriteDayState_" + day);
-	}
-
 	static EventScheduler Scheduler() { return GameController.Instance.GetComponent<EventScheduler>(); }
 
 	[Fact]
@@ -189,12 +182,12 @@ public class GrowthTests
 		{
 			game.NewGame();
 			var background = Host.Session.Find("PlayerBGCanvas/CharacterBackground").GetComponent<SpriteRenderer>();
-			Pin(game, EventScheduler.DaysState.STATE_SLEEPABLE);
+			game.PinDay(EventScheduler.DaysState.STATE_SLEEPABLE);
 			game.Wait(1);
 			Assert.True(Status().isSleepy_);
 			Assert.Contains("Player/CallingEmotion(Clone)", game.Screen());
 
-			Pin(game, EventScheduler.DaysState.STATE_NIGHT);
+			game.PinDay(EventScheduler.DaysState.STATE_NIGHT);
 			game.Wait(1);
 			int satiety = Status().satiety_;
 			Assert.True(Status().isSleeping_);
@@ -205,7 +198,7 @@ public class GrowthTests
 			Assert.Equal(satiety, Status().satiety_);
 			Assert.Equal(EventScheduler.PhaseEventInfo.PhaseState.PHASE_NAP_TIME, Scheduler().GetCurrentPhaseState());
 
-			Pin(game, EventScheduler.DaysState.STATE_DAYTIME);
+			game.PinDay(EventScheduler.DaysState.STATE_DAYTIME);
 			game.Wait(1);
 			Assert.False(Status().isSleeping_);
 			Assert.False(Scheduler().IsNightSleeping());
@@ -223,7 +216,7 @@ public class GrowthTests
 		{
 			game.NewGame();
 			game.Restart(() => Edit(s => s.strength_ = 4));
-			Pin(game, EventScheduler.DaysState.STATE_DAYTIME);
+			game.PinDay(EventScheduler.DaysState.STATE_DAYTIME);
 			ToMain(game);
 			game.Wait(75);
 			Assert.Equal(EventScheduler.PhaseEventInfo.PhaseState.PHASE_ACTIVE_TIME, Scheduler().GetCurrentPhaseState());
@@ -275,7 +268,7 @@ public class GrowthTests
 				SaveData.SetClass("CurrentPhase", new EventScheduler.PhaseEventInfo { isNew_ = false, id_ = 2, state_ = EventScheduler.PhaseEventInfo.PhaseState.PHASE_NAP_TIME, napTime_ = 15 });
 				PlayerPrefs.Save();
 			});
-			Pin(game, EventScheduler.DaysState.STATE_DAYTIME);
+			game.PinDay(EventScheduler.DaysState.STATE_DAYTIME);
 			ToMain(game);
 			game.Wait(15);
 			Assert.True(GameController.Instance.IsGameClear());

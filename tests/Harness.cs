@@ -84,6 +84,13 @@ public sealed class Game : IDisposable
 		Wait(5);
 	}
 
+	/// <summary>Pins the time of day with the scripts' own override: the debug build's action panel.</summary>
+	public void PinDay(EventScheduler.DaysState day)
+	{
+		if (Host.Session.Find("DebugMenu/ActionPanel") == null) Session.Key("F2");
+		Tap("DebugMenu/ActionPanel/OverWriteDayState_" + day);
+	}
+
 	/// <summary>Quits and starts again on the same data folder, as a second run of the program;
 	/// what is given runs in between (a test's change to the saved data).</summary>
 	public void Restart(Action whileStopped = null)

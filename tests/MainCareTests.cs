@@ -149,9 +149,10 @@ public class MainCareTests
 	[Fact]
 	public void ASleepyBabyIsPutToSleepInTheDarkAndTheNapRunsOutToAWake()
 	{
-		using (var game = new Game())
+		using (var game = new Game(debug: true))
 		{
 			game.NewGame();
+			game.PinDay(EventScheduler.DaysState.STATE_DAYTIME);
 			var background = Session.Find("PlayerBGCanvas/CharacterBackground").GetComponent<SpriteRenderer>();
 			Until(game, () => Status().isSleepy_, "the baby never gets sleepy");
 			game.Tap(Buttons + "BtnSleep");
@@ -246,9 +247,10 @@ public class MainCareTests
 	[Fact]
 	public void TheHeartsDropAsTheIntervalsPassAndAnEmptyGaugeMakesTheBabyComplain()
 	{
-		using (var game = new Game())
+		using (var game = new Game(debug: true))
 		{
 			game.NewGame();
+			game.PinDay(EventScheduler.DaysState.STATE_DAYTIME);
 			Assert.Equal(3, FullHearts(game, "ItemHunger"));
 			Assert.Equal(3, FullHearts(game, "ItemMood"));
 			Until(game, () => Status().satiety_ == 2, "the fullness never drops");
