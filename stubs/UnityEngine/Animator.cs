@@ -110,15 +110,9 @@ namespace UnityEngine
 
 		public int fullPathHash { get { return fullPathHash_; } }
 		public int shortNameHash { get { return shortNameHash_; } }
-		public int nameHash { get { return fullPathHash_; } }
 		public float normalizedTime { get { return normalizedTime_; } }
 		public float length { get { return length_; } }
 		public bool loop { get { return loop_; } }
-		public bool IsName(string name)
-		{
-			int h = Animator.StringToHash(name);
-			return h == fullPathHash_ || h == shortNameHash_;
-		}
 	}
 
 	public class Animator : Behaviour
@@ -160,10 +154,8 @@ namespace UnityEngine
 				Sync();
 			}
 		}
-		public bool hasBoundPlayables { get { Sync(); return wasLive_; } }
 
 		public void SetTrigger(string name) { if (Known(name, true)) triggers_.Add(name); }
-		public void ResetTrigger(string name) { if (Known(name, true)) triggers_.Remove(name); }
 		public void SetBool(string name, bool value) { if (Known(name, false)) bools_[name] = value; }
 		public bool GetBool(string name) { return bools_.TryGetValue(name, out bool v) && v; }
 		/// <summary>Stand-in only: the current state of layer 0 (the host prints it).</summary>

@@ -36,11 +36,7 @@ namespace UnityEngine
 		public Vector3(float x, float y) : this(x, y, 0) { }
 		public static Vector3 zero { get { return new Vector3(0, 0, 0); } }
 		public static Vector3 one { get { return new Vector3(1, 1, 1); } }
-		public static Vector3 up { get { return new Vector3(0, 1, 0); } }
-		public static Vector3 right { get { return new Vector3(1, 0, 0); } }
 		public float magnitude { get { return (float)Math.Sqrt(x * x + y * y + z * z); } }
-		public static float Distance(Vector3 a, Vector3 b) { return (a - b).magnitude; }
-		public static Vector3 Lerp(Vector3 a, Vector3 b, float t) { t = Mathf.Clamp01(t); return a + (b - a) * t; }
 		public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
 		public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
 		public static Vector3 operator -(Vector3 a) { return new Vector3(-a.x, -a.y, -a.z); }
@@ -67,7 +63,6 @@ namespace UnityEngine
 		public float x, y, z, w;
 		public Quaternion(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
 		public static Quaternion identity { get { return new Quaternion(0, 0, 0, 1); } }
-		public static Quaternion Euler(float x, float y, float z) { return identity; }
 	}
 
 	[Serializable]
@@ -92,7 +87,6 @@ namespace UnityEngine
 		public static Color white { get { return new Color(1, 1, 1, 1); } }
 		public static Color black { get { return new Color(0, 0, 0, 1); } }
 		public static Color red { get { return new Color(1, 0, 0, 1); } }
-		public static Color clear { get { return new Color(0, 0, 0, 0); } }
 		public static Color Lerp(Color x, Color y, float t)
 		{
 			t = Mathf.Clamp01(t);
@@ -114,7 +108,6 @@ namespace UnityEngine
 		public byte r, g, b, a;
 		public Color32(byte r, byte g, byte b, byte a) { this.r = r; this.g = g; this.b = b; this.a = a; }
 		public static implicit operator Color(Color32 c) { return new Color(c.r / 255f, c.g / 255f, c.b / 255f, c.a / 255f); }
-		public static Color32 Lerp(Color32 x, Color32 y, float t) { return Color.Lerp(x, y, t); }
 		public override string ToString() { return string.Format("RGBA({0}, {1}, {2}, {3})", r, g, b, a); }
 	}
 
@@ -131,12 +124,8 @@ namespace UnityEngine
 		public static int Clamp(int v, int min, int max) { return v < min ? min : v > max ? max : v; }
 		public static float Clamp01(float v) { return Clamp(v, 0f, 1f); }
 		public static int RoundToInt(float v) { return (int)Math.Round(v, MidpointRounding.ToEven); }
-		public static int FloorToInt(float v) { return (int)Math.Floor(v); }
-		public static int CeilToInt(float v) { return (int)Math.Ceiling(v); }
 		public static float Sin(float v) { return (float)Math.Sin(v); }
 		public static float Cos(float v) { return (float)Math.Cos(v); }
-		public static float Sqrt(float v) { return (float)Math.Sqrt(v); }
-		public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
 	}
 
 	public static class Random
@@ -146,25 +135,21 @@ namespace UnityEngine
 		public static void InitState(int seed) { random_ = new System.Random(seed); }
 		public static int Range(int min, int max) { return max <= min ? min : random_.Next(min, max); }
 		public static float Range(float min, float max) { return min + (float)random_.NextDouble() * (max - min); }
-		public static float value { get { return (float)random_.NextDouble(); } }
 	}
 
 	public static class Time
 	{
 		static float timeScale_ = 1f;
 		public static float deltaTime { get; private set; }
-		public static float unscaledDeltaTime { get; private set; }
 		public static float time { get; private set; }
-		public static float unscaledTime { get; private set; }
+		static float unscaledTime;
 		public static float realtimeSinceStartup { get { return unscaledTime; } }
-		public static float timeSinceLevelLoad { get { return time; } }
 		public static int frameCount { get; private set; }
 		public static float timeScale { get { return timeScale_; } set { timeScale_ = value; } }
-		internal static void Reset() { timeScale_ = 1f; deltaTime = unscaledDeltaTime = time = unscaledTime = 0f; frameCount = 0; }
+		internal static void Reset() { timeScale_ = 1f; deltaTime = time = unscaledTime = 0f; frameCount = 0; }
 		internal static void Advance(float dt)
 		{
 			frameCount++;
-			unscaledDeltaTime = dt;
 			unscaledTime += dt;
 			deltaTime = dt * timeScale_;
 			time += deltaTime;
@@ -183,14 +168,10 @@ namespace UnityEngine
 		public static void LogError(object message) { Write(LogType.Error, message); }
 		public static void LogError(object message, Object context) { Write(LogType.Error, message); }
 		public static void LogException(Exception e) { Write(LogType.Exception, e); }
-		public static void LogFormat(string format, params object[] args) { Write(LogType.Log, string.Format(format, args)); }
-		public static void Assert(bool condition) { if (!condition) Write(LogType.Assert, "Assertion failed"); }
-		public static void DrawLine(Vector3 a, Vector3 b, Color c) { }
 		static void Write(LogType type, object message) { Application.Log(type, message == null ? "Null" : message.ToString()); }
 	}
 
 	public enum RuntimePlatform { WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
-	public enum SystemLanguage { Japanese = 22, English = 10 }
 
 	public static class Application
 	{
@@ -205,11 +186,6 @@ namespace UnityEngine
 		public static string temporaryCachePath { get { string p = Path.Combine(dataPath_, "cache"); Directory.CreateDirectory(p); return p; } }
 		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
 		public static int targetFrameRate { get { return Engine.FrameRate; } set { if (value > 0) Engine.FrameRate = value; } }
-		public static bool isPlaying { get { return true; } }
-		public static bool isMobilePlatform { get { return true; } }
-		public static string version { get { return "1.0"; } }
-		public static SystemLanguage systemLanguage { get { return SystemLanguage.Japanese; } }
-		public static bool runInBackground { get; set; }
 		/// <summary>Opening a page is the device's: the stand-in prints it.</summary>
 		public static void OpenURL(string url) { Log(LogType.Log, "[OpenURL] " + url); }
 		public static void Quit() { Log(LogType.Log, "[Quit]"); Engine.Quit(); }
@@ -226,58 +202,36 @@ namespace UnityEngine
 		RightShift = 303, LeftShift = 304, RightControl = 305, LeftControl = 306, Mouse0 = 323
 	}
 
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-	public struct Touch
-	{
-		public int fingerId;
-		public Vector2 position;
-		public TouchPhase phase;
-	}
-
 	/// <summary>Input state the host sets for the coming frame; cleared after each frame.</summary>
 	public static class Input
 	{
 		static readonly HashSet<KeyCode> held_ = new HashSet<KeyCode>();
 		static readonly HashSet<KeyCode> down_ = new HashSet<KeyCode>();
-		static readonly HashSet<KeyCode> up_ = new HashSet<KeyCode>();
-		static readonly bool[] mouseHeld_ = new bool[3], mouseDown_ = new bool[3], mouseUp_ = new bool[3];
+		static readonly bool[] mouseDown_ = new bool[3], mouseUp_ = new bool[3];
 		static float scroll_;
 
 		public static Vector3 mousePosition { get; set; }
 		public static bool multiTouchEnabled { get; set; }
-		public static int touchCount { get { return 0; } }
-		public static Touch GetTouch(int index) { return default(Touch); }
 		public static bool GetKeyDown(KeyCode key) { return down_.Contains(key); }
 		public static bool GetKey(KeyCode key) { return held_.Contains(key); }
-		public static bool GetKeyUp(KeyCode key) { return up_.Contains(key); }
 		public static bool GetMouseButtonDown(int button) { return mouseDown_[button]; }
-		public static bool GetMouseButton(int button) { return mouseHeld_[button]; }
 		public static bool GetMouseButtonUp(int button) { return mouseUp_[button]; }
 		public static float GetAxis(string axis) { return axis == "Mouse ScrollWheel" ? scroll_ : 0f; }
 
 		// ---- stand-in only: what the host feeds ----
 		public static void PressKey(KeyCode key) { down_.Add(key); held_.Add(key); }
 		public static void HoldKey(KeyCode key) { held_.Add(key); }
-		public static void ReleaseKey(KeyCode key) { if (held_.Remove(key)) up_.Add(key); }
-		public static void MouseDown(Vector3 position, int button = 0) { mousePosition = position; mouseDown_[button] = mouseHeld_[button] = true; }
-		public static void MouseUp(Vector3 position, int button = 0) { mousePosition = position; mouseUp_[button] = true; mouseHeld_[button] = false; }
+		public static void ReleaseKey(KeyCode key) { held_.Remove(key); }
+		public static void MouseDown(Vector3 position, int button = 0) { mousePosition = position; mouseDown_[button] = true; }
+		public static void MouseUp(Vector3 position, int button = 0) { mousePosition = position; mouseUp_[button] = true; }
 		public static void Scroll(float amount) { scroll_ = amount; }
 		internal static void EndFrame()
 		{
-			down_.Clear(); up_.Clear(); scroll_ = 0f;
+			down_.Clear(); scroll_ = 0f;
 			Array.Clear(mouseDown_, 0, 3); Array.Clear(mouseUp_, 0, 3);
 		}
-		internal static void Reset() { EndFrame(); held_.Clear(); Array.Clear(mouseHeld_, 0, 3); mousePosition = Vector3.zero; }
+		internal static void Reset() { EndFrame(); held_.Clear(); mousePosition = Vector3.zero; }
 	}
-
-	public static class Screen
-	{
-		public static int width { get { return 1080; } }
-		public static int height { get { return 1920; } }
-		public static int sleepTimeout { get; set; }
-	}
-
-	public static class SleepTimeout { public const int NeverSleep = -1; public const int SystemSetting = -2; }
 
 	public class GUIStyleState { public Color textColor; }
 	public class GUIStyle
@@ -296,19 +250,8 @@ namespace UnityEngine
 	}
 
 	[AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
-	[AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
 	public abstract class PropertyAttribute : Attribute { }
-	public sealed class HeaderAttribute : PropertyAttribute { public HeaderAttribute(string header) { } }
-	public sealed class TooltipAttribute : PropertyAttribute { public TooltipAttribute(string tooltip) { } }
-	public sealed class SpaceAttribute : PropertyAttribute { public SpaceAttribute(float height = 8) { } }
-	public sealed class TextAreaAttribute : PropertyAttribute { public TextAreaAttribute(int min = 3, int max = 3) { } }
-	public sealed class MultilineAttribute : PropertyAttribute { public MultilineAttribute(int lines = 3) { } }
 	public sealed class RangeAttribute : PropertyAttribute { public RangeAttribute(float min, float max) { } }
-	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)] public sealed class RequireComponent : Attribute { public RequireComponent(Type type) { } }
-	[AttributeUsage(AttributeTargets.Class)] public sealed class DisallowMultipleComponent : Attribute { }
-	[AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
 	[AttributeUsage(AttributeTargets.Class)] public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } public AddComponentMenu(string menuName, int order) { } }
 	[AttributeUsage(AttributeTargets.Method)] public sealed class RuntimeInitializeOnLoadMethodAttribute : Attribute { }
-	[AttributeUsage(AttributeTargets.Method)] public sealed class ContextMenu : Attribute { public ContextMenu(string name) { } }
-	public class UnityException : Exception { public UnityException(string message) : base(message) { } }
 }

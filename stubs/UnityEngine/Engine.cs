@@ -299,7 +299,6 @@ namespace UnityEngine
 				if (y is IEnumerator nested) { co.stack_.Push(nested); continue; }
 				co.wait_ = y;
 				co.resumeAt_ = y is WaitForSeconds w ? Time.time + w.seconds_ : 0f;
-				co.resumeAtRealtime_ = y is WaitForSecondsRealtime wr ? Time.realtimeSinceStartup + wr.seconds_ : 0f;
 				return;
 			}
 			co.Finish();
@@ -309,10 +308,8 @@ namespace UnityEngine
 		{
 			object w = co.wait_;
 			if (w is WaitForSeconds) return Time.time >= co.resumeAt_ - 1e-5f;
-			if (w is WaitForSecondsRealtime) return Time.realtimeSinceStartup >= co.resumeAtRealtime_ - 1e-5f;
 			if (w is Coroutine c) return c.done_;
 			if (w is AsyncOperation op) return op.isDone;
-			if (w is CustomYieldInstruction cy) return !cy.keepWaiting;
 			return true;
 		}
 
@@ -339,23 +336,16 @@ namespace UnityEngine
 		}
 
 		internal static void StopCoroutine(Coroutine co) { if (co != null) { co.Finish(); coroutines_.Remove(co); } }
-		internal static void StopCoroutine(MonoBehaviour owner, IEnumerator routine)
-		{
-			foreach (Coroutine co in coroutines_.Where(c => c.owner_ == owner && c.stack_.Contains(routine)).ToList()) StopCoroutine(co);
-		}
 		internal static void StopCoroutines(MonoBehaviour owner)
 		{
 			foreach (Coroutine co in coroutines_.Where(c => c.owner_ == owner).ToList()) StopCoroutine(co);
 		}
 
 		// ---- timers, async pumps --------------------------------------------------------
-		internal static void After(float seconds, Action action) { timers_.Add(new Timer { due = Time.time + seconds, action = action }); }
 		internal static void Invoke(MonoBehaviour owner, string name, float seconds)
 		{
 			timers_.Add(new Timer { owner = owner, name = name, due = Time.time + seconds, action = () => Call(owner, name, null, false) });
 		}
-		internal static void CancelInvoke(MonoBehaviour owner, string name) { timers_.RemoveAll(t => t.owner == owner && (name == null || t.name == name)); }
-		internal static bool IsInvoking(MonoBehaviour owner, string name) { return timers_.Any(t => t.owner == owner && t.name == name); }
 		static void RunTimers()
 		{
 			foreach (Timer t in timers_.Where(t => Time.time >= t.due - 1e-5f).ToList())
@@ -518,7 +508,7 @@ namespace UnityEngine
 		internal readonly MonoBehaviour owner_;
 		internal readonly Stack<IEnumerator> stack_ = new Stack<IEnumerator>();
 		internal object wait_;
-		internal float resumeAt_, resumeAtRealtime_;
+		internal float resumeAt_;
 		internal int lastFrame_;
 		internal bool done_;
 		internal Coroutine(MonoBehaviour owner, IEnumerator routine) { owner_ = owner; stack_.Push(routine); }
@@ -531,37 +521,6 @@ namespace UnityEngine
 		public WaitForSeconds(float seconds) { seconds_ = seconds; }
 	}
 
-	public sealed class WaitForSecondsRealtime : YieldInstruction
-	{
-		internal readonly float seconds_;
-		public WaitForSecondsRealtime(float seconds) { seconds_ = seconds; }
-	}
-
-	public sealed class WaitForEndOfFrame : YieldInstruction { }
-	public sealed class WaitForFixedUpdate : YieldInstruction { }
-
-	public abstract class CustomYieldInstruction : IEnumerator
-	{
-		public abstract bool keepWaiting { get; }
-		public object Current { get { return null; } }
-		public bool MoveNext() { return keepWaiting; }
-		public void Reset() { }
-	}
-
-	public sealed class WaitUntil : CustomYieldInstruction
-	{
-		readonly Func<bool> predicate_;
-		public WaitUntil(Func<bool> predicate) { predicate_ = predicate; }
-		public override bool keepWaiting { get { return !predicate_(); } }
-	}
-
-	public sealed class WaitWhile : CustomYieldInstruction
-	{
-		readonly Func<bool> predicate_;
-		public WaitWhile(Func<bool> predicate) { predicate_ = predicate; }
-		public override bool keepWaiting { get { return predicate_(); } }
-	}
-
 	public class AsyncOperation : YieldInstruction
 	{
 		internal bool done_;
@@ -569,8 +528,6 @@ namespace UnityEngine
 		public bool isDone { get { return done_; } }
 		public float progress { get { return done_ ? 1f : progress_; } }
 		public bool allowSceneActivation { get; set; } = true;
-		public int priority { get; set; }
-		public event Action<AsyncOperation> completed;
-		internal void Complete() { done_ = true; progress_ = 1f; completed?.Invoke(this); Engine.ResumeWaiting(this); }
+		internal void Complete() { done_ = true; progress_ = 1f; Engine.ResumeWaiting(this); }
 	}
 }

@@ -9,7 +9,6 @@ using System.Linq;
 namespace UnityEngine
 {
 	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
-	public enum HideFlags { None = 0, DontSave = 52 }
 
 	public class Object
 	{
@@ -20,8 +19,6 @@ namespace UnityEngine
 		internal bool destroyQueued_;
 
 		public virtual string name { get { return name_; } set { name_ = value; } }
-		public HideFlags hideFlags { get; set; }
-		public int GetInstanceID() { return id_; }
 		public override string ToString() { return name + " (" + GetType().Name + ")"; }
 		public override int GetHashCode() { return id_; }
 		public override bool Equals(object other) { return ReferenceEquals(this, other) || (other == null && destroyed_); }
@@ -36,14 +33,7 @@ namespace UnityEngine
 		public static bool operator !=(Object a, Object b) { return !(a == b); }
 		public static implicit operator bool(Object o) { return !IsNull(o); }
 
-		public static void Destroy(Object obj) { Destroy(obj, 0f); }
-		public static void Destroy(Object obj, float t)
-		{
-			if (IsNull(obj)) return;
-			if (t > 0f) { Engine.After(t, () => Engine.QueueDestroy(obj)); return; }
-			Engine.QueueDestroy(obj);
-		}
-		public static void DestroyImmediate(Object obj) { if (!IsNull(obj)) Engine.DestroyNow(obj); }
+		public static void Destroy(Object obj) { if (!IsNull(obj)) Engine.QueueDestroy(obj); }
 		public static void DontDestroyOnLoad(Object target)
 		{
 			GameObject go = target as GameObject ?? (target as Component)?.gameObject;
@@ -107,7 +97,6 @@ namespace UnityEngine
 				return true;
 			}
 		}
-		public bool isStatic { get; set; }
 		public SceneManagement.Scene scene { get { return transform.root.gameObject.scene_; } }
 		public bool CompareTag(string tag) { return tag_ == tag; }
 
@@ -130,7 +119,6 @@ namespace UnityEngine
 
 		public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
 		public Component GetComponent(Type type) { return components_.FirstOrDefault(c => !c.destroyed_ && type.IsInstanceOfType(c)); }
-		public Component GetComponent(string type) { return components_.FirstOrDefault(c => !c.destroyed_ && c.GetType().Name == type); }
 		public T[] GetComponents<T>() { return components_.Where(c => !c.destroyed_ && c is T).Cast<T>().ToArray(); }
 		public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
 		public T GetComponentInChildren<T>(bool includeInactive) { return GetComponentsInChildren<T>(includeInactive).FirstOrDefault(); }
@@ -147,24 +135,9 @@ namespace UnityEngine
 			foreach (Component c in go.components_) if (!c.destroyed_ && c is T t) list.Add(t);
 			foreach (Transform child in go.transform.children_) Collect(child.gameObject, includeInactive, list);
 		}
-		public T GetComponentInParent<T>()
-		{
-			for (Transform t = transform; t != null; t = t.parent_)
-			{
-				T c = t.gameObject.GetComponent<T>();
-				if (c != null) return c;
-			}
-			return default(T);
-		}
 
 		public void SendMessage(string methodName) { Engine.SendMessage(this, methodName, null, false, SendMessageOptions.RequireReceiver); }
 		public void SendMessage(string methodName, object value) { Engine.SendMessage(this, methodName, value, true, SendMessageOptions.RequireReceiver); }
-		public void SendMessage(string methodName, object value, SendMessageOptions options) { Engine.SendMessage(this, methodName, value, true, options); }
-		public void SendMessage(string methodName, SendMessageOptions options) { Engine.SendMessage(this, methodName, null, false, options); }
-		public void BroadcastMessage(string methodName, object value = null)
-		{
-			foreach (Transform t in transform.GetComponentsInChildren<Transform>()) Engine.SendMessage(t.gameObject, methodName, value, value != null, SendMessageOptions.DontRequireReceiver);
-		}
 
 		public static GameObject Find(string name)
 		{
@@ -201,17 +174,13 @@ namespace UnityEngine
 
 		public T GetComponent<T>() { return gameObject_.GetComponent<T>(); }
 		public Component GetComponent(Type type) { return gameObject_.GetComponent(type); }
-		public Component GetComponent(string type) { return gameObject_.GetComponent(type); }
 		public T[] GetComponents<T>() { return gameObject_.GetComponents<T>(); }
 		public T GetComponentInChildren<T>() { return gameObject_.GetComponentInChildren<T>(); }
 		public T GetComponentInChildren<T>(bool includeInactive) { return gameObject_.GetComponentInChildren<T>(includeInactive); }
 		public T[] GetComponentsInChildren<T>() { return gameObject_.GetComponentsInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) { return gameObject_.GetComponentsInChildren<T>(includeInactive); }
-		public T GetComponentInParent<T>() { return gameObject_.GetComponentInParent<T>(); }
 		public void SendMessage(string methodName) { gameObject_.SendMessage(methodName); }
 		public void SendMessage(string methodName, object value) { gameObject_.SendMessage(methodName, value); }
-		public void SendMessage(string methodName, object value, SendMessageOptions options) { gameObject_.SendMessage(methodName, value, options); }
-		public void BroadcastMessage(string methodName, object value = null) { gameObject_.BroadcastMessage(methodName, value); }
 	}
 
 	public class Behaviour : Component
@@ -233,15 +202,8 @@ namespace UnityEngine
 	public class MonoBehaviour : Behaviour
 	{
 		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
-		public Coroutine StartCoroutine(string methodName) { return StartCoroutine((IEnumerator)Engine.Call(this, methodName, null, false)); }
 		public void StopCoroutine(Coroutine routine) { Engine.StopCoroutine(routine); }
-		public void StopCoroutine(IEnumerator routine) { Engine.StopCoroutine(this, routine); }
-		public void StopAllCoroutines() { Engine.StopCoroutines(this); }
 		public void Invoke(string methodName, float time) { Engine.Invoke(this, methodName, time); }
-		public void CancelInvoke() { Engine.CancelInvoke(this, null); }
-		public void CancelInvoke(string methodName) { Engine.CancelInvoke(this, methodName); }
-		public bool IsInvoking(string methodName) { return Engine.IsInvoking(this, methodName); }
-		public static void print(object message) { Debug.Log(message); }
 	}
 
 	public class Transform : Component, IEnumerable
@@ -257,15 +219,6 @@ namespace UnityEngine
 		public int childCount { get { return children_.Count; } }
 		public Transform GetChild(int index) { return children_[index]; }
 		public IEnumerator GetEnumerator() { return children_.ToList().GetEnumerator(); }
-		public int GetSiblingIndex() { return parent_ == null ? 0 : parent_.children_.IndexOf(this); }
-		public void SetSiblingIndex(int index)
-		{
-			if (parent_ == null) return;
-			parent_.children_.Remove(this);
-			parent_.children_.Insert(Math.Max(0, Math.Min(index, parent_.children_.Count)), this);
-		}
-		public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
-		public void SetAsFirstSibling() { SetSiblingIndex(0); }
 
 		public Vector3 position
 		{
@@ -273,9 +226,6 @@ namespace UnityEngine
 			set { localPosition = parent_ == null ? value : value - parent_.position; }
 		}
 		public Quaternion rotation { get { return localRotation; } set { localRotation = value; } }
-		public Vector3 eulerAngles { get; set; }
-		public Vector3 localEulerAngles { get; set; }
-		public Vector3 lossyScale { get { return localScale; } }
 
 		public void SetParent(Transform p) { SetParent(p, true); }
 		public void SetParent(Transform p, bool worldPositionStays)
@@ -303,22 +253,17 @@ namespace UnityEngine
 			}
 			return t;
 		}
-		public Transform FindChild(string path) { return Find(path); }
-		public bool IsChildOf(Transform p) { for (Transform t = this; t != null; t = t.parent_) if (t == p) return true; return false; }
-		public void Translate(Vector3 v) { localPosition += v; }
-		public void DetachChildren() { foreach (Transform c in children_.ToList()) c.SetParent(null); }
 	}
 
 	public class RectTransform : Transform
 	{
 		public Vector2 anchoredPosition;
 		public Vector2 sizeDelta;
-		public Vector2 anchorMin, anchorMax, pivot = new Vector2(0.5f, 0.5f);
+		public Vector2 pivot = new Vector2(0.5f, 0.5f);
 		public Rect rect { get { return new Rect(-sizeDelta.x * pivot.x, -sizeDelta.y * pivot.y, sizeDelta.x, sizeDelta.y); } }
 	}
 
 	public class ScriptableObject : Object
 	{
-		public static T CreateInstance<T>() where T : ScriptableObject { return (T)Activator.CreateInstance(typeof(T), true); }
 	}
 }

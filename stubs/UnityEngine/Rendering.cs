@@ -50,7 +50,6 @@ namespace UnityEngine
 	{
 		public Sprite sprite;
 		public Color color = Color.white;
-		public bool flipX;
 	}
 
 	public sealed class SpriteMask : Renderer

@@ -14,8 +14,6 @@ namespace UnityEngine.SceneManagement
 		internal int handle_;
 		public string name { get { return SceneManager.Data(handle_)?.name; } }
 		public bool isLoaded { get { return SceneManager.Data(handle_)?.loaded ?? false; } }
-		public int buildIndex { get { return handle_; } }
-		public bool IsValid() { return SceneManager.Data(handle_) != null; }
 		public GameObject[] GetRootGameObjects()
 		{
 			int h = handle_;
@@ -53,7 +51,6 @@ namespace UnityEngine.SceneManagement
 
 		internal static Scene SceneForNewObjects() { return building_.Count > 0 ? building_.Peek() : active_; }
 
-		public static int sceneCount { get { return scenes_.Count(s => s.handle > 0 && s.loaded); } }
 		public static Scene GetActiveScene() { return active_; }
 		public static bool SetActiveScene(Scene scene)
 		{
@@ -66,7 +63,6 @@ namespace UnityEngine.SceneManagement
 			SceneData d = scenes_.LastOrDefault(s => s.handle > 0 && s.loaded && s.name == name);
 			return new Scene { handle_ = d == null ? -2 : d.handle };
 		}
-		public static Scene GetSceneAt(int index) { return new Scene { handle_ = scenes_.Where(s => s.handle > 0 && s.loaded).ElementAt(index).handle }; }
 
 		public static void LoadScene(string sceneName) { LoadScene(sceneName, LoadSceneMode.Single); }
 		public static void LoadScene(string sceneName, LoadSceneMode mode)

@@ -27,7 +27,6 @@ namespace UnityEngine
 		public Camera worldCamera;
 		public string sortingLayerName = "Default";
 		public int sortingOrder;
-		public bool overrideSorting;
 	}
 
 	/// <summary>interactable false makes the Selectables below it not interactable, blocksRaycasts false keeps taps from them.</summary>
@@ -96,7 +95,6 @@ namespace UnityEngine.UI
 	public abstract class Graphic : UIBehaviour
 	{
 		[SerializeField] Color m_Color = Color.white;
-		[SerializeField] bool m_RaycastTarget = true;
 		bool verticesDirty_;
 		List<UIVertex> mesh_ = new List<UIVertex>();
 
@@ -105,7 +103,6 @@ namespace UnityEngine.UI
 			get { return m_Color; }
 			set { if (m_Color == value) return; m_Color = value; SetVerticesDirty(); }
 		}
-		public virtual bool raycastTarget { get { return m_RaycastTarget; } set { m_RaycastTarget = value; } }
 		public RectTransform rectTransform { get { return transform as RectTransform; } }
 
 		protected override void OnEnable()
@@ -265,11 +262,6 @@ namespace UnityEngine.UI
 		{
 			get { return m_EffectDistance; }
 			set { m_EffectDistance = value; if (graphic != null) graphic.SetVerticesDirty(); }
-		}
-		public bool useGraphicAlpha
-		{
-			get { return m_UseGraphicAlpha; }
-			set { m_UseGraphicAlpha = value; if (graphic != null) graphic.SetVerticesDirty(); }
 		}
 
 		/// <summary>For verts[start..end): appends the vertex unchanged and turns the original into its shadow (moved by x, y, in color).</summary>
