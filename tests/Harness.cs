@@ -61,6 +61,8 @@ public sealed class Game : IDisposable
 
 	public const string Dialog = "DialogCanvas/ScreenDialog/AreaObject/AreaDialog/MessageDialog(Clone)/AreaVertical/";
 	public const string Menu = "MenuCanvas/ScreenMenu/AreaObject/";
+	public const string Agree = Menu + "AreaButton/AreaHorizontal/BtnCommon_1_0-5[1]";
+	public const string Chara = Menu + "AreaMid/AreaCharaSelectVertical_0-2/AreaSwipe/ScrollView/Viewport/Content/CharaPage(Clone)/AreaGrid/CharaButton(Clone)";
 
 	/// <summary>First launch: the user policy shows by itself; tick it and agree.</summary>
 	public void AgreePolicy()
@@ -68,7 +70,7 @@ public sealed class Game : IDisposable
 		Wait(3);
 		Tap(Menu + "AreaMid/AreaScrollVertical_0-5/AreaBottom/AreaHorizontal");
 		Wait(1);
-		Tap(Menu + "AreaButton/AreaHorizontal/BtnCommon_1_0-5[1]");
+		Tap(Agree);
 		Wait(2);
 	}
 
@@ -78,7 +80,7 @@ public sealed class Game : IDisposable
 		AgreePolicy();
 		Tap("MainCanvas/ScreenMain/TouchScreen");
 		Wait(2);
-		Tap(Menu + "AreaMid/AreaCharaSelectVertical_0-2/AreaSwipe/ScrollView/Viewport/Content/CharaPage(Clone)/AreaGrid/CharaButton(Clone)[" + (girl ? 1 : 0) + "]");
+		Tap(Chara + "[" + (girl ? 1 : 0) + "]");
 		Wait(1);
 		Tap(Dialog + "AreaButton/AreaHorizontal/BtnCommon_1");
 		Wait(5);

@@ -47,11 +47,11 @@ public class UserPolicyTests
 			game.Wait(3);
 			var text = (RegexHypertext)Host.Session.Find(Policy + "ScrollView/Viewport/Content").GetComponent<RegexHypertext>();
 			Assert.Contains(text.GetClickableTexts(), url => url.StartsWith("http://"));
-			game.Tap(Game.Menu + "AreaButton/AreaHorizontal/BtnCommon_1_0-5[1]");
+			game.Tap(Game.Agree);
 			Assert.Equal(0, SaveData.GetInt("IsAgreedUserPolicy", 0));
 			game.Tap(Policy + "AreaBottom/AreaHorizontal");
 			game.Wait(1);
-			game.Tap(Game.Menu + "AreaButton/AreaHorizontal/BtnCommon_1_0-5[1]");
+			game.Tap(Game.Agree);
 			game.Wait(2);
 			Assert.Equal(1, SaveData.GetInt("IsAgreedUserPolicy", 0));
 			Assert.Equal(MenuCommonData.MenuType.MENU_NONE, MenuController.Instance.GetCurrentMenuType());
@@ -77,8 +77,6 @@ public class UserPolicyTests
 
 public class NewGameTests
 {
-	const string Chara = Game.Menu + "AreaMid/AreaCharaSelectVertical_0-2/AreaSwipe/ScrollView/Viewport/Content/CharaPage(Clone)/AreaGrid/CharaButton(Clone)";
-
 	[Fact]
 	public void TheTitlePlaysItsMusicShowsItsTextsAndATouchOpensTheGenderChoice()
 	{
@@ -102,7 +100,7 @@ public class NewGameTests
 			game.AgreePolicy();
 			game.Tap("MainCanvas/ScreenMain/TouchScreen");
 			game.Wait(2);
-			game.Tap(Chara + "[0]");
+			game.Tap(Game.Chara + "[0]");
 			game.Wait(1);
 			game.Tap(Game.Dialog + "AreaButton/AreaHorizontal/BtnCommon_2");
 			game.Wait(2);

@@ -141,16 +141,6 @@ namespace UnityEngine
 
 		public static GameObject Find(string name)
 		{
-			if (name.Contains("/"))
-			{
-				string[] parts = name.TrimStart('/').Split(new[] { '/' }, 2);
-				foreach (GameObject root in Engine.LiveObjects().Where(g => g.transform.parent_ == null && g.name == parts[0]))
-				{
-					Transform t = parts.Length > 1 ? root.transform.Find(parts[1]) : root.transform;
-					if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
-				}
-				return null;
-			}
 			return Engine.LiveObjects().FirstOrDefault(g => g.name == name && g.activeInHierarchy);
 		}
 		public static GameObject FindWithTag(string tag) { return FindGameObjectsWithTag(tag).FirstOrDefault(); }
