@@ -84,7 +84,8 @@ namespace Host
 
 		public void Wait(float seconds) { Engine.Run(seconds); }
 
-		/// <summary>The active objects that show something: texts, images, buttons, toggles, sprites.</summary>
+		/// <summary>The active objects that show something: texts, images, buttons, toggles, sprites
+		/// (with their colour where it is not white); what a CanvasGroup's alpha 0 hides is left out.</summary>
 		public string Screen()
 		{
 			var text = new StringBuilder();
@@ -96,19 +97,32 @@ namespace Host
 
 		static void Print(Transform t, string path, StringBuilder text)
 		{
-			if (!t.gameObject.activeSelf || t.GetComponent<Canvas>() is Canvas canvas && !canvas.enabled) return;
+			if (!t.gameObject.activeSelf || t.GetComponent<Canvas>() is Canvas canvas && !canvas.enabled
+				|| t.GetComponent<CanvasGroup>() is CanvasGroup group && group.enabled && group.alpha <= 0f) return;
 			var parts = new List<string>();
 			foreach (Component c in t.GetComponents<Component>())
 			{
 				if (c is Text label) parts.Add("\"" + label.text?.Replace("\n", "\\n") + "\"");
-				else if (c is Image image && image.enabled) parts.Add("image " + (image.sprite != null ? image.sprite.name : "none"));
+				else if (c is Image image && image.enabled) parts.Add("image " + (image.sprite != null ? image.sprite.name : "none") + Tint(image.color));
 				else if (c is Button button) parts.Add(button.interactable ? "button" : "button (off)");
 				else if (c is Toggle toggle) parts.Add(toggle.isOn ? "toggle on" : "toggle off");
-				else if (c is SpriteRenderer sprite && sprite.enabled) parts.Add("sprite " + (sprite.sprite != null ? sprite.sprite.name : "none"));
+				else if (c is SpriteRenderer sprite && sprite.enabled) parts.Add(Look(sprite) + Tint(sprite.color));
 				else if (c is Animator animator && animator.isActiveAndEnabled) parts.Add("state " + animator.CurrentStateName);
 			}
 			if (parts.Count > 0) text.AppendLine(path + ": " + string.Join(", ", parts));
 			foreach (Transform child in t) Print(child, path + "/" + child.name, text);
 		}
+
+		/// <summary>The texture that the renderer's property block draws, else its sprite.</summary>
+		static string Look(SpriteRenderer renderer)
+		{
+			var block = new MaterialPropertyBlock();
+			renderer.GetPropertyBlock(block);
+			Texture texture = block.GetTexture("_MainTex");
+			if (texture != null) return "texture " + texture.name;
+			return "sprite " + (renderer.sprite != null ? renderer.sprite.name : "none");
+		}
+
+		static string Tint(Color color) { return color == Color.white ? "" : " " + color; }
 	}
 }

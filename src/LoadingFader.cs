@@ -127,6 +127,7 @@ public class LoadingFader : FaderBase<LoadingFader>
         // copy.
         messageCanvasGroup_ = GetComponentInChildren<CanvasGroup>();
         SetMessageText(messageType_);
+        SetActiveIconRandomly();
     }
 
     /// <summary> フェードインの終了処理 </summary>

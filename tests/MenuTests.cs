@@ -197,11 +197,10 @@ public class GalleryTests
 			game.Tap(Game.Dialog + "AreaButton/AreaHorizontal/BtnCommon_1");
 			game.Wait(1);
 			Assert.Equal(Define.CharaId.CHID_MUMEI, SaveData.GetClass<PlayerStatusManager.PlayerStatus>("PlayerStatus", null).charaId_);
-			var block = new MaterialPropertyBlock();
-			GameObject.FindWithTag("Player").GetComponent<SpriteRenderer>().GetPropertyBlock(block);
-			Assert.Equal("costume_ch006", block.GetTexture("_MainTex").name);
 			Assert.NotNull(Session.Find(Grid + "[1]/CharaFrame(Clone)"));
 			Assert.False(game.Shows("DialogCanvas/ScreenDialog: state"), game.Screen());
+			OptionMenuTests.Back(game, "4");
+			Assert.Matches("PlayerCanvas/Player: state \\w+, texture costume_ch006\r?\n", game.Screen());
 			Assert.Empty(game.Errors);
 		}
 	}

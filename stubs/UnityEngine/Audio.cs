@@ -1,6 +1,7 @@
 // Stand-in for Unity's AudioSource. There is no sound output: the source keeps its settings,
 // tells whether it is playing (by the clip's length in game time; a looping Play until Stop) and
-// records what it played (Played). Written from the callers; not Unity.
+// records what it played (Played) and prints a line for each clip started. Written from the
+// callers; not Unity.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -27,7 +28,7 @@ namespace UnityEngine
 			if (!CanPlay(clip)) return;
 			playing_ = true;
 			playEnd_ = Time.time + clip.length;
-			Played.Add(clip.name);
+			Started(clip);
 		}
 
 		public void PlayOneShot(AudioClip clip) { PlayOneShot(clip, 1f); }
@@ -40,12 +41,19 @@ namespace UnityEngine
 			}
 			if (!CanPlay(clip)) return;
 			oneShotEnd_ = Mathf.Max(oneShotEnd_, Time.time + clip.length);
-			Played.Add(clip.name);
+			Started(clip);
 		}
 
 		/// <summary>Stops the clip and the one-shots.</summary>
 		public void Stop() { playing_ = false; oneShotEnd_ = 0f; }
 		public void Pause() { playing_ = false; }
+
+		/// <summary>Sound output is the device's: the stand-in prints each clip started.</summary>
+		void Started(AudioClip c)
+		{
+			Played.Add(c.name);
+			Debug.Log("[Sound] " + c.name + (mute ? " (muted)" : ""));
+		}
 
 		bool CanPlay(AudioClip c)
 		{
