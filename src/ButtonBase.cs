@@ -86,7 +86,13 @@ public abstract class ButtonBase : MonoBehaviour
 
 	protected void SetupDisableClickEvent()
 	{
-		EventTrigger trigger = gameObject.AddComponent<EventTrigger>();
+		// A trigger left by an earlier setup is reused, so repeated setups do not pile up triggers
+		// that ClearDisableClickEvent would miss.
+		EventTrigger trigger = GetComponent<EventTrigger>();
+		if (trigger == null)
+		{
+			trigger = gameObject.AddComponent<EventTrigger>();
+		}
 		EventTrigger.Entry entry = new EventTrigger.Entry();
 		entry.eventID = EventTriggerType.PointerClick;
 		// Clicks on a disabled button go through this trigger and play the warning sound.

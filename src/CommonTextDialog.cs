@@ -29,7 +29,8 @@ public class CommonTextDialog : MessageDialogBase
 	// 表示する文字の総ページ数
 	protected override int GetTotalPageNum()
 	{
-		return bodyTextId_.Length;
+		// 文字列IDは1つなので1ページ
+		return 1;
 	}
 
 	// 表示する文字列IDを返す

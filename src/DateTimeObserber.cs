@@ -118,13 +118,13 @@ public class DateTimeObserber : MonoBehaviour {
             GrowthDatabase.NightTimeInfo sleepTime = SingletonMonoBehaviour<GrowthDatabase>.Instance.FindNightInfo("FORCE_SLEEP_TIME");
             GrowthDatabase.NightTimeInfo wakeUpTime = SingletonMonoBehaviour<GrowthDatabase>.Instance.FindNightInfo("WAKEUP_TIME");
 
-            // The hour went backwards, so midnight was crossed. Remove the time from the later of
+            // The date changed, so midnight was crossed. Remove the time from the later of
             // last play or sleep time up to midnight, then from midnight to the earlier of now or
             // wake-up. For example, with sleep at 23:00, wake at 7:00, last play at 22:00 and now
             // 8:00: 10h - 1h - 7h = 2h.
-            if (System.DateTime.Now.Hour < lastRealTime_.Hour)
+            if (System.DateTime.Now.Date != lastRealTime_.Date)
             {
-                if (lastRealTime_.Hour > sleepTime.GetHour())
+                if (lastRealTime_.TimeOfDay > new System.TimeSpan(sleepTime.GetHour(), sleepTime.GetMinute(), sleepTime.GetSecond()))
                 {
                     // A fixed day is used only to get the time-of-day difference, so the date
                     // itself does not matter.
@@ -140,7 +140,7 @@ public class DateTimeObserber : MonoBehaviour {
                     offsetTime = tomorrowDate - beforeDate;
                     diffTimeSpan = diffTimeSpan - offsetTime;
                 }
-                if (System.DateTime.Now.Hour > wakeUpTime.GetHour())
+                if (System.DateTime.Now.TimeOfDay > new System.TimeSpan(wakeUpTime.GetHour(), wakeUpTime.GetMinute(), wakeUpTime.GetSecond()))
                 {
                     var beforeDate = new System.DateTime(2018, 6, 8, 0, 0, 0);
                     var tomorrowDate = new System.DateTime(2018, 6, 8, wakeUpTime.GetHour(), wakeUpTime.GetMinute(), wakeUpTime.GetSecond());
@@ -214,7 +214,7 @@ public class DateTimeObserber : MonoBehaviour {
         elapseSecond_ = 0.0f;
         startRealTime_ = System.DateTime.Now;
         lastRealTime_ = System.DateTime.Now;
-        startTime_ = 0.0f;
+        startTime_ = Time.time;
         diffLastTime_ = 0.0f;
         elapseRealTimeSpan_ = System.TimeSpan.Zero;
         isTimePause_ = false;

@@ -107,9 +107,8 @@ public class DebugMenu : MonoBehaviour
 
         if (Input.GetKeyDown(KeyCode.F2))
         {
-            showActionPanel_ = !showActionPanel_;
-            // The panel's active state follows this flag, while the swipes in InputTouch change
-            // the panel without updating the flag. The next F2 press may then seem to do nothing.
+            // The flag is taken from the panel, since the swipes in InputTouch also open and close it.
+            showActionPanel_ = !actionPanel_.activeSelf;
             actionPanel_.SetActive(showActionPanel_);
         }
 

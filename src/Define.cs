@@ -317,9 +317,8 @@ public class Define {
 
   public static CharaId GetCharaIdFromName(string name)
   {
-    // With no matching name, FirstOrDefault yields a default pair whose Key is 0, so an unknown or
-    // null name comes back as CHID_NERO rather than CHID_NONE.
-    return (CHARAID_LIST.FirstOrDefault(x => x.Value.Equals(name))).Key;
+    // An unknown or null name comes back as CHID_NONE.
+    return CHARAID_LIST.Where(x => x.Value.Equals(name)).Select(x => x.Key).DefaultIfEmpty(CharaId.CHID_NONE).First();
   }
 
   public static CharaId GetMasterCharaId(PlayerStatusManager.Gender gender)

@@ -1171,15 +1171,19 @@ public class EventScheduler : MonoBehaviour {
             if (!SingletonMonoBehaviour<GameController>.Instance.IsGameOver() && !SingletonMonoBehaviour<GameController>.Instance.IsGameClear()) {
                 // ゲームオーバーリミット
                 CalcLimitFromLastPlay(ref satietyLimit_.timer_, satietyDiff, GameController.GameState.GAME_STATE_GAMEOVER_BY_SATIETY);
-                // Returning here skips the feel limit and the sickness check for this resume.
-                return;
+                // Only a game that this limit ended skips the feel limit and the sickness check.
+                if (SingletonMonoBehaviour<GameController>.Instance.IsGameOver()) {
+                    return;
+                }
             }
         }
         if (SingletonMonoBehaviour<PlayerStatusManager>.Instance.IsEmptyFeel() && feelDiff >= 0) {
             if(!SingletonMonoBehaviour<GameController>.Instance.IsGameOver() && !SingletonMonoBehaviour<GameController>.Instance.IsGameClear()) {          
                 // ゲームオーバーリミット
                 CalcLimitFromLastPlay(ref feelLimit_.timer_, feelDiff, GameController.GameState.GAME_STATE_GAMEOVER_BY_FEEL);
-                return;
+                if (SingletonMonoBehaviour<GameController>.Instance.IsGameOver()) {
+                    return;
+                }
             }
         }
 

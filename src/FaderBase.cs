@@ -140,9 +140,9 @@ public abstract class FaderBase<T> : SingletonMonoBehaviour<T> where T : MonoBeh
     /// </summary>
     private void UpdateFadeAlpha(bool isFadeEnd)
     {
-        // With a zero or negative fade time the division is skipped and the alpha keeps the value
-        // set by the Start method.
-        if (fadeTime_ <= 0f)
+        // With a zero or negative fade time the division is skipped; only the end frame sets the
+        // alpha.
+        if (fadeTime_ <= 0f && !isFadeEnd)
         {
             return;
         }

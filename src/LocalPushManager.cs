@@ -23,7 +23,7 @@ public class LocalPushManager : MonoBehaviour {
     private void RegisterLocalNotification(object[] args)
     {
         // The casts below throw if an element has the wrong type.
-        if (args.Length < 4)
+        if (args.Length < 3)
             return;
         string title = (string)args[0];
         string message = (string)args[1];

@@ -263,7 +263,11 @@ public abstract class MenuBase : MonoBehaviour
 	protected virtual void DestroyChildrenObjects()
 	{
 		// This runs from OnDestroy. If the menu is destroyed before loading finishes, objectList_
-		// is still null.
+		// is still null and there is nothing to destroy.
+		if (objectList_ == null)
+		{
+			return;
+		}
 		foreach (GameObject obj in objectList_.Values)
 		{
 			Destroy(obj);

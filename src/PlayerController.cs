@@ -1364,9 +1364,9 @@ public class PlayerController : SingletonMonoBehaviour<PlayerController>
 					int probTamamo = probNero + infoTamamo.GetProbabilityValue();
 					int probEliza = probTamamo + infoEliza.GetProbabilityValue();
 
-					// With int arguments the upper bound is excluded, so this draw is 0 to 100.
+					// With int arguments the upper bound is excluded, so this draw is 0 to 99.
 					// The bands and the fall-through work the same way as in EatSpecial.
-					int rndProb = UnityEngine.Random.Range(0, 101);
+					int rndProb = UnityEngine.Random.Range(0, 100);
 					if (rndProb < probNero)
 					{
 						PlayAnimation(PlayerController.PlayerAnimationType.ANIM_EAT_GOOD);

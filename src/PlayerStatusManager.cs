@@ -480,6 +480,9 @@ public class PlayerStatusManager : SingletonMonoBehaviour<PlayerStatusManager>
 		{
 			status_.collectCostume_.Add(charaId);
 		}
+
+		// セーブデータに反映させる
+		SaveData.SetClass<PlayerStatus>("PlayerStatus", status_);
 	}
 
 	//-----------------------------------------------------------------

@@ -11,6 +11,7 @@ public class SceneController : SingletonMonoBehaviour<SceneController>
 	private const int RELEASE_WAIT_DELAY = 5; 
 	private Define.SceneId currentSceneId_ = Define.SceneId.SCENE_NONE;
 	private Define.SceneId prevSceneId_ = Define.SceneId.SCENE_NONE;
+	private bool isTransiting_ = false;
 
 	private void Awake()
 	{
@@ -32,6 +33,11 @@ public class SceneController : SingletonMonoBehaviour<SceneController>
 
 	private void ChangeScene(Define.SceneId nextSceneType)
 	{
+		// A request that arrives while a transition runs is dropped, so no scene loads twice.
+		if (isTransiting_)
+		{
+			return;
+		}
 		// The menu type is cleared before the transition starts so no menu carries over into the
 		// next scene.
 		MessageSender.SendWithTag(Define.GetTagName(Define.TagId.TAG_MENU_CONTROLLER), "ClearMenuType");
@@ -47,6 +53,7 @@ public class SceneController : SingletonMonoBehaviour<SceneController>
 			Debug.LogWarning("[" + GetType() + "] Warning: cannot transfer the same scene " + nextSceneId);
 			yield break;
 		}
+		isTransiting_ = true;
 
 		//フェード処理
 		MessageSender.SendWithTag(Define.GetTagName(Define.TagId.TAG_FADE_CONTROLLER), "StartFadeIn", LoadingFader.LoadMessageType.LOADING);
@@ -127,5 +134,6 @@ public class SceneController : SingletonMonoBehaviour<SceneController>
 				MessageSender.SendWithTag(Define.GetTagName(Define.TagId.TAG_PLAYER_BG_CANVAS), "StartFadeIn");
 				break;
 		}
+		isTransiting_ = false;
 	}
 }

@@ -27,7 +27,7 @@ public class TextDatabaseSystem : SingletonMonoBehaviour<TextDatabaseSystem>
 		}
 
 		// Blank lines are dropped. Each line reads as an ID followed by the text.
-		string[] entryList = csv.text.Split(new string[] { Environment.NewLine }, System.StringSplitOptions.RemoveEmptyEntries);			//テキスト項目
+		string[] entryList = csv.text.Split(new string[] { "\r\n", "\n" }, System.StringSplitOptions.RemoveEmptyEntries);			//テキスト項目
 		textDataList_ = new Dictionary<string, string>();
 		for (int i = 0; i < entryList.Length; i++)
 		{

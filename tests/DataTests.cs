@@ -28,6 +28,18 @@ public class DataTests
 			Assert.Contains("\n", texts.GetText("SYS_MENU_0_dialog_connection_error"));
 			Assert.Null(texts.GetText("SYS_no_such_id"));
 			Assert.Contains(game.Log, l => l.Contains("textId = SYS_no_such_id does not exist"));
+
+			// the same texts from a file with Windows line ends
+			string text = texts.GetText("SYS_MENU_0_dialog_connection_error"), folder = Resources.Folder, crlf = Path.Combine(game.Folder, "Resources");
+			Directory.CreateDirectory(crlf);
+			foreach (string file in Directory.GetFiles(folder)) File.Copy(file, Path.Combine(crlf, Path.GetFileName(file)));
+			File.WriteAllText(Path.Combine(crlf, "ixtella_system_textlist.txt"), File.ReadAllText(Path.Combine(folder, "ixtella_system_textlist.txt")).Replace("\n", "\r\n"));
+			try
+			{
+				game.Restart(() => Resources.Folder = crlf);
+				Assert.Equal(text, TextDatabaseSystem.Instance.GetText("SYS_MENU_0_dialog_connection_error"));
+			}
+			finally { Resources.Folder = folder; }
 		}
 	}
 

@@ -230,6 +230,7 @@ public class GameResetTests
 			game.Tap(Game.Dialog + "AreaButton/AreaHorizontal/BtnCommon_1");
 			game.Wait(1);
 			Assert.True(game.Shows("LabelBox: \"The game has been reset.\""), game.Screen());
+			Assert.InRange(UnityEngine.Object.FindObjectOfType<DateTimeObserber>().ElapseTime, 0f, 1.5f);
 			Assert.Null(Session.Find(Game.Dialog + "AreaButton/AreaHorizontal/BtnCommon_2"));
 			Assert.True(GameController.Instance.IsMale());
 			Assert.Equal(0, SaveData.GetInt("PlayerGender", 1));

@@ -132,9 +132,11 @@ public class NewGameTests
 		using (var game = new Game())
 		{
 			game.NewGame(girl: true);
+			// a second press while the first one's change runs changes nothing
+			game.Tap("MainCanvas/ScreenMain/AreaObject/AreaTop/BtnTitle");
 			game.Tap("MainCanvas/ScreenMain/AreaObject/AreaTop/BtnTitle");
 			game.Wait(5);
-			Assert.Contains(game.Log, l => l.Contains("change scene SCENE_MAIN -> SCENE_TITLE"));
+			Assert.Equal(new[] { "change scene SCENE_TITLE -> SCENE_MAIN", "change scene SCENE_MAIN -> SCENE_TITLE" }, game.Log.Where(l => l.StartsWith("change scene")));
 			game.Restart();
 			game.Wait(3);
 			Assert.False(GameController.Instance.IsMale());
