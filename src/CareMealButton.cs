@@ -8,7 +8,6 @@ public class CareMealButton : OpenDialogButtonBase {
 	/// </summary>
 	protected override void Start() {
 		base.Start();
-		// Set after base.Start, so it overrides whatever dialog type the base configured.
 		SetDialogType(DialogCommonData.DialogType.DIALOG_BUTTON);
 	}
 

@@ -11,9 +11,6 @@ public abstract class CharacterActionBase
     {
         ACTION_DRINK_MILK,          // 牛乳を飲む
         ACTION_EAT_SNACK,           // スナップ菓子を食べる
-        /// <summary>
-        /// Name kept as written; the comment gives the motion it selects.
-        /// </summary>
         ACTION_EAT_,                // ハンバーガーを食べる
         ACTION_TYPE_MAX
     };

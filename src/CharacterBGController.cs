@@ -23,8 +23,7 @@ public class CharacterBGController : MonoBehaviour
 	void Start ()
     {
         spriteRenderer_ = GetComponent<SpriteRenderer>();
-        // Needs spriteRenderer_ set on the line above, because ChangeSleepingColor skips the tint
-        // while it is null.
+        // Needs spriteRenderer_ set on the line above, because ChangeBackground sets its sprite.
         ChangeBackground(GameController.Instance.GetPlayerGender());
     }
 	

@@ -49,8 +49,7 @@ public class DebugMenu : MonoBehaviour
     /// </summary>
     void Awake()
     {
-        // Start on the combined view; the enum order is not the cycle order, because NextMode and
-        // BeforeMode step explicitly through RESUME_LOG, MULTI and PHASE_LOG.
+        // Start on the combined view.
         mode_ = DebugMenuMode.MODE_MULTI;
         // The overlay survives scene loads, so the references cached in Start stay as they are
         // after a scene change.

@@ -95,8 +95,8 @@ public class DebugPlayerActionSender : MonoBehaviour {
     /// <param name="sec"></param>
     public void ForwadTimeSec(float sec)
     {
-        // This uses Send with the tag name, unlike the SendWithTag calls elsewhere. The receiver
-        // is looked up by whatever rule Send applies.
+        // This uses Send with the tag name, unlike the SendWithTag calls elsewhere, so the
+        // receiver is looked up by object name.
         MessageSender.Send<float>(Define.GetTagName(Define.TagId.TAG_GAME_CONTROLLER), "ForwardTimer", sec);
     }
 

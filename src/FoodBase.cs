@@ -11,7 +11,7 @@ public class FoodBase : OneshotObjectBase
     protected bool isSuccess_ = true;               // 料理が成功したか
 
     /// <summary>
-    /// Private and used by nothing shown in this class.
+    /// Called by name through SendMessage from PlayerController.PlayFood.
     /// </summary>
     private void SetSeccess(bool flag)
     {

@@ -271,8 +271,8 @@ public class MainScreenFader : FaderBase<MainScreenFader>
             // 表示されていないメニューバーはフェードしない
             if (canvasGroupList_[areaType].alpha < 1f)
             {
-                // Areas that are not fully shown are cleared; ALL is not cleared here, so passing
-                // 7 fades everything.
+                // Areas that are not fully shown are cleared from the flag, so only the areas
+                // still shown fade.
                 fadeAreaFlag_ &= ~(uint)areaType;
             }
         }

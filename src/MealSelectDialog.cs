@@ -56,8 +56,7 @@ public class MealSelectDialog : ButtonListDialogBase
 	/// </summary>
 	private void OnDestroy()
 	{
-		// The touch state is cleared when the dialog is destroyed, so no outside-touch block is
-		// left behind.
+		// On close, a pending costume-get menu or game clear follows.
 		CheckClearState();
 	}
 

@@ -13,7 +13,7 @@ public abstract class OneshotObjectBase : MonoBehaviour
     public float lifeTime_ = 5.0f;
 
     /// <summary>
-    /// Counted down each frame but not read in the shown code.
+    /// Counted down each frame but never read.
     /// </summary>
     private float currentLife_;
 
@@ -248,7 +248,7 @@ public abstract class OneshotObjectBase : MonoBehaviour
     }
 
     /// <summary>
-    /// Coroutine alternative to Invoke; not started in the shown code.
+    /// Coroutine alternative to Invoke; nothing starts it.
     /// </summary>
     private IEnumerator InvokeWithDelay(float time)
     {

@@ -347,7 +347,7 @@ public class PlayerController : SingletonMonoBehaviour<PlayerController>
 		oldPosition_ = this.transform.localPosition;
 		Vector3 nowPos = oldPosition_;
 		// The tap raises the character by MOVEMENT_Y, 20 units, and EndReaction drops it 0.1 s
-		// later. The x from before the tap is kept, so the tap does not cancel wandering.
+		// later. The x from before the tap is kept.
 		nowPos.y = Mathf.RoundToInt(nowPos.y + MOVEMENT_Y);
 		this.transform.localPosition = nowPos;
 
