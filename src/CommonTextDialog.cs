@@ -36,13 +36,13 @@ public class CommonTextDialog : MessageDialogBase
 	// 表示する文字列IDを返す
 	protected override string GetBodyTextId()
 	{
-		// Start reads this through UpdateCurrentPageContents, so set it with SetBodyTextIdList
+		// Start reads this through UpdateCurrentPageContents, so set it with SetBodyTextId
 		// before the first frame.
 		return bodyTextId_;
 	}
 
 	// 表示する文字列IDをセットする関数
-	public void SetBodyTextIdList(string bodyTextId)
+	public void SetBodyTextId(string bodyTextId)
 	{
 		bodyTextId_ = bodyTextId;
 	}

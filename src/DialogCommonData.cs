@@ -40,8 +40,8 @@ public class DialogCommonData : MonoBehaviour
 	private static readonly string DIALOG_ANIME_TRIGGER_NAME = "DialogOpenClose";
 
 	// ダイアログがアニメ遷移するアニメ状態名
-	private static readonly string DIALOG_OPENING_ANIME_NAME = "Base Layer.DialogCloseAnim";
-	private static readonly string DIALOG_CLOSING_ANIME_NAME = "Base Layer.DialogOpenAnim";
+	private static readonly string DIALOG_OPENING_ANIME_NAME = "Base Layer.DialogOpenAnim";
+	private static readonly string DIALOG_CLOSING_ANIME_NAME = "Base Layer.DialogCloseAnim";
 	private static readonly string DIALOG_CLOSED_ANIME_NAME	 = "Base Layer.DialogClose";
 
 	//==========================================//

@@ -700,12 +700,12 @@ public class EventScheduler : MonoBehaviour {
             }                                        
         } else {
             // 強制睡眠時刻
-            TimeSpan wtime = new TimeSpan(FORCE_SLEEP_TIME.hour_, FORCE_SLEEP_TIME.minute_, FORCE_SLEEP_TIME.second_);
+            TimeSpan fstime = new TimeSpan(FORCE_SLEEP_TIME.hour_, FORCE_SLEEP_TIME.minute_, FORCE_SLEEP_TIME.second_);
 
-            TimeSpan StoW = new TimeSpan(System.DateTime.Now.Hour, System.DateTime.Now.Minute, System.DateTime.Now.Second);
+            TimeSpan sNow = new TimeSpan(System.DateTime.Now.Hour, System.DateTime.Now.Minute, System.DateTime.Now.Second);
             // Events are considered only if they fall before the forced-sleep time. If that time
             // has already passed today, sec is negative and no event qualifies.
-            sec = (float)(wtime - StoW).TotalSeconds;
+            sec = (float)(fstime - sNow).TotalSeconds;
 
             List<float> list = new List<float>();
             float satietyTime = FindNextSatietyEmptyTime();

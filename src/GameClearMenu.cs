@@ -20,8 +20,8 @@ public class GameClearMenu : GameEndMenuBase
         base.Initialize();
 
         // テキストデータベースからタイトルテキストをセット
-        GameObject gameOverTitleObject = GetChildObject(MenuCommonData.ChildObjectType.GAME_CLEAR_TITLE);
+        GameObject gameClearTitleObject = GetChildObject(MenuCommonData.ChildObjectType.GAME_CLEAR_TITLE);
         // The title text comes from the text database once, at initialization.
-        gameOverTitleObject.GetComponentInChildren<Text>().text = TextDatabaseSystem.Instance.GetText(GAME_CLEAR_TEXT_ID);
+        gameClearTitleObject.GetComponentInChildren<Text>().text = TextDatabaseSystem.Instance.GetText(GAME_CLEAR_TEXT_ID);
     }
 }

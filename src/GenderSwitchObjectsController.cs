@@ -28,8 +28,8 @@ public class GenderSwitchObjectsController : MonoBehaviour
 	void Awake () 
     {
         objectList_ = new Dictionary<SwitchObjectType, GameObject>();
-        foreach(var swtOrder in OBJECT_NAME_LIST)
-            objectList_.Add(swtOrder.Key ,transform.Find(OBJECT_NAME_LIST[swtOrder.Key]).gameObject);
+        foreach(var entry in OBJECT_NAME_LIST)
+            objectList_.Add(entry.Key ,transform.Find(OBJECT_NAME_LIST[entry.Key]).gameObject);
 	}
 
     /// <summary>

@@ -138,8 +138,8 @@ public class ParameterAreaController : MonoBehaviour
 
 	void SetWeightUnitText()
 	{
-		GameObject paramValueObject = parameterObjectList_[ParameterType.WEIGHT].transform.Find(KILO_LABEL_OBJECT_NAME).gameObject;
-		paramValueObject.GetComponent<Text>().text = TextDatabaseSystem.Instance.GetText(WEIGHT_UNIT_TEXT_ID);
+		GameObject kiloLabelObject = parameterObjectList_[ParameterType.WEIGHT].transform.Find(KILO_LABEL_OBJECT_NAME).gameObject;
+		kiloLabelObject.GetComponent<Text>().text = TextDatabaseSystem.Instance.GetText(WEIGHT_UNIT_TEXT_ID);
 	}
 
 	public void SetParameterValue(ParameterType type)
