@@ -111,7 +111,7 @@ public class CostumeChangeMenu : SwipeCharacterMenuBase
     void GetGenderCharaIdList(ref List<Define.CharaId> maleCharaIdList, ref List<Define.CharaId> femaleCharaIdList)
     {
         // マスターを除いたキャラデータの追加
-        for (int i = 0; i < 12; i++)
+        for (int i = 0; i < (int)Define.CharaId.CHID_MAX; i++)
         {
             var charaId = (Define.CharaId)i;
             if (Define.IsMaleCharacter(charaId))

@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -41,9 +40,8 @@ public class CostumeGetMenu : SwipeCharacterMenuBase
     protected override void SetupCharacter(List<Define.CharaId> charaIdList)
     {
         // ID順でソート
-        Comparison<Define.CharaId> comparison = new Comparison<Define.CharaId>(Compare);
         // The sort changes the caller's list in place before the base class lays it out.
-        charaIdList.Sort(comparison);
+        charaIdList.Sort(Compare);
         base.SetupCharacter(charaIdList);
     }
 }

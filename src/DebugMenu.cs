@@ -195,8 +195,8 @@ public class DebugMenu : MonoBehaviour
     {
 		// This cycles RESUME_LOG, MULTI, PHASE_LOG and back. MODE_NONE maps to itself, so the mode
 		// never leaves it once set.
-		mode_ = (DebugMenuMode)(mode_ == DebugMenuMode.MODE_RESUME_LOG ? DebugMenuMode.MODE_MULTI :
-			mode_ == DebugMenuMode.MODE_MULTI ? DebugMenuMode.MODE_PHASE_LOG : mode_ == DebugMenuMode.MODE_PHASE_LOG ? DebugMenuMode.MODE_RESUME_LOG : mode_);
+		mode_ = mode_ == DebugMenuMode.MODE_RESUME_LOG ? DebugMenuMode.MODE_MULTI :
+			mode_ == DebugMenuMode.MODE_MULTI ? DebugMenuMode.MODE_PHASE_LOG : mode_ == DebugMenuMode.MODE_PHASE_LOG ? DebugMenuMode.MODE_RESUME_LOG : mode_;
     }
 
     /// <summary>
@@ -205,8 +205,8 @@ public class DebugMenu : MonoBehaviour
     private void BeforeMode()
     {
 		// This is the reverse of NextMode's cycle, and MODE_NONE again stays unchanged.
-		mode_ = (DebugMenuMode)(mode_ == DebugMenuMode.MODE_RESUME_LOG ? DebugMenuMode.MODE_PHASE_LOG :
-			mode_ == DebugMenuMode.MODE_MULTI ? DebugMenuMode.MODE_RESUME_LOG : mode_ == DebugMenuMode.MODE_PHASE_LOG ? DebugMenuMode.MODE_MULTI : mode_);
+		mode_ = mode_ == DebugMenuMode.MODE_RESUME_LOG ? DebugMenuMode.MODE_PHASE_LOG :
+			mode_ == DebugMenuMode.MODE_MULTI ? DebugMenuMode.MODE_RESUME_LOG : mode_ == DebugMenuMode.MODE_PHASE_LOG ? DebugMenuMode.MODE_MULTI : mode_;
     }
 
     /// <summary>

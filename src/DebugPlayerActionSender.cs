@@ -177,7 +177,7 @@ public class DebugPlayerActionSender : MonoBehaviour {
     public void LockAllCostume()
     {
         // This walks the CharaId values 0 through 11. Ids at 12 or above are never touched.
-        for (int i = 0; i < 12; ++i)
+        for (int i = 0; i < (int)Define.CharaId.CHID_MAX; ++i)
         {
             Define.CharaId key = (Define.CharaId)i;
             // Master ids are skipped and keep whatever unlock state they have.
@@ -198,7 +198,7 @@ public class DebugPlayerActionSender : MonoBehaviour {
     /// </summary>
     public void UnlockAllCostume()
     {
-        for (int i = 0; i < 12; ++i)
+        for (int i = 0; i < (int)Define.CharaId.CHID_MAX; ++i)
         {
             Define.CharaId key = (Define.CharaId)i;
             if (Define.IsMasterId(key))          // マスタ以外

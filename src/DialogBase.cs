@@ -91,8 +91,7 @@ public class DialogBase : MonoBehaviour
 	protected void ReplaceBodyTextTag<T>(string tagText, T replaceNum)
 	{
 		// Uses the value's own ToString. For example, 12 becomes "12".
-		string changeValueText = replaceNum.ToString();
-		ReplaceBodyTextTag(tagText, changeValueText);
+		ReplaceBodyTextTag(tagText, replaceNum.ToString());
 	}
 
 	// ダイアログを閉じる関数
@@ -176,7 +175,7 @@ public class DialogBase : MonoBehaviour
 	protected void InitializeTouchEventController()
 	{
 		// Each call adds another detector component, so call this once, in Awake.
-		touchEvent_ = this.gameObject.AddComponent<DetectTouchEvent>() as DetectTouchEvent;
+		touchEvent_ = this.gameObject.AddComponent<DetectTouchEvent>();
 	}
 
 	// クリア状態からダイアログを呼ぶ関数

@@ -415,7 +415,7 @@ public class GameController : SingletonMonoBehaviour<GameController>
         yield return null;
 
         // フェード系メッセージをセンドする
-        MessageSender.SendWithTag<uint>(Define.GetTagName(Define.TagId.TAG_MAIN_CANVAS), "StartFadeIn", 7u);
+        MessageSender.SendWithTag<uint>(Define.GetTagName(Define.TagId.TAG_MAIN_CANVAS), "StartFadeIn", (uint)MainScreenFader.AreaType.ALL);
         // The player and background canvases fade with no argument, unlike the main canvas.
         MessageSender.SendWithTag(Define.GetTagName(Define.TagId.TAG_PLAYER_CANVAS), "StartFadeIn");
         MessageSender.SendWithTag(Define.GetTagName(Define.TagId.TAG_PLAYER_BG_CANVAS), "StartFadeIn");

@@ -100,13 +100,13 @@ public class MainScreenFader : FaderBase<MainScreenFader>
                 MessageSender.SendWithTag(
                     Define.GetTagName(Define.TagId.TAG_MAIN_CANVAS),
                     "SetButtonActive",
-                    new object[] { 7, flag });
+                    new object[] { (int)MainButtonsController.MainButtonType.TITLE, flag });
             }
 
             // 下部エリア
             if (GetAreaTypeFlag(fadeAreaFlag_, AreaType.BOTTOM))
             {
-                for (int buttonIndex = 0; buttonIndex <= 6; buttonIndex++)
+                for (int buttonIndex = 0; buttonIndex <= (int)MainButtonsController.MainButtonType.COSTUME; buttonIndex++)
                 {
                     MessageSender.SendWithTag(
                         Define.GetTagName(Define.TagId.TAG_MAIN_CANVAS),
@@ -295,15 +295,15 @@ public class MainScreenFader : FaderBase<MainScreenFader>
 
         if (Define.IsActiveScene(Define.SceneId.SCENE_TITLE))
         {
-            // Button 0 on the title screen can only be pressed once the user policy has been
+            // The option button on the title screen can only be pressed once the user policy has been
             // agreed.
             if (MenuCommonData.IsAgreedUserPolicy())
             {
-                SetMainButtonInteractive(0, true);
+                SetMainButtonInteractive((int)MainButtonsController.TitleButtonType.OPTION, true);
             }
             else
             {
-                SetMainButtonInteractive(0, false);
+                SetMainButtonInteractive((int)MainButtonsController.TitleButtonType.OPTION, false);
             }
         }
         else if (Define.IsActiveScene(Define.SceneId.SCENE_MAIN))

@@ -223,7 +223,7 @@ public class MenuCommonData : MonoBehaviour
     {
         // Looks up the area inside AreaObject under the menu screen, unlike the overload above,
         // which searches the given object directly.
-        return GetMenuScreenObject().transform.Find(AREA_OBJECT_NAME).transform.Find(AREA_NAME_LIST[areaType]);
+        return GetMenuScreenObject().transform.Find(AREA_OBJECT_NAME).Find(AREA_NAME_LIST[areaType]);
     }  
     
     //menu screenを返す
@@ -231,7 +231,7 @@ public class MenuCommonData : MonoBehaviour
     {
         // FindWithTag returns null when no object has the menu canvas tag, so this throws if the
         // menu canvas is absent.
-        GameObject canvas = GameObject.FindWithTag(Define.GetTagName(Define.TagId.TAG_MENU_CANVAS)).gameObject;
+        GameObject canvas = GameObject.FindWithTag(Define.GetTagName(Define.TagId.TAG_MENU_CANVAS));
         return canvas.transform.Find(SCREEN_MENU_NAME).gameObject;
     }
 

@@ -347,7 +347,7 @@ public class MenuController : SingletonMonoBehaviour<MenuController>
 			return 6u;
 		}
 
-		return 7u;
+		return (uint)MainScreenFader.AreaType.ALL;
 	}
 
 	/// <summary>

@@ -58,7 +58,7 @@ public class SceneController : SingletonMonoBehaviour<SceneController>
 		//フェード処理
 		MessageSender.SendWithTag(Define.GetTagName(Define.TagId.TAG_FADE_CONTROLLER), "StartFadeIn", LoadingFader.LoadMessageType.LOADING);
 		MessageSender.SendWithTag(Define.GetTagName(Define.TagId.TAG_MENU_CANVAS), "StartFadeOut");
-		MessageSender.SendWithTag(Define.GetTagName(Define.TagId.TAG_MAIN_CANVAS), "StartFadeOut", 7u);
+		MessageSender.SendWithTag(Define.GetTagName(Define.TagId.TAG_MAIN_CANVAS), "StartFadeOut", (uint)MainScreenFader.AreaType.ALL);
 		switch (currentSceneId_)
 		{
 			case Define.SceneId.SCENE_TITLE:
@@ -119,8 +119,8 @@ public class SceneController : SingletonMonoBehaviour<SceneController>
 
 		//フェードイン
 		MessageSender.SendWithTag(Define.GetTagName(Define.TagId.TAG_FADE_CONTROLLER), "StartFadeOut");
-		// The 7u argument matches the one sent with StartFadeOut above.
-		MessageSender.SendWithTag(Define.GetTagName(Define.TagId.TAG_MAIN_CANVAS), "StartFadeIn", 7u);
+		// The ALL argument matches the one sent with StartFadeOut above.
+		MessageSender.SendWithTag(Define.GetTagName(Define.TagId.TAG_MAIN_CANVAS), "StartFadeIn", (uint)MainScreenFader.AreaType.ALL);
 		switch (currentSceneId_)
 		{
 			case Define.SceneId.SCENE_TITLE:
